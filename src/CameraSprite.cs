@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets the orthographic size once at start and caps the frame rate at 60.
+/// </summary>
+public class CameraSprite : MonoBehaviour
+{
+    public static CameraSprite instance;
+    // Start is called before the first frame update
+    void Start()
+    {
+        instance = this;
+        float screenWidth =  Screen.width;
+        float screenHeight =  Screen.height;
+        float ratio = screenWidth / screenHeight;
+        float defalutRatio = 1920 / 1080;
+        if (ratio < defalutRatio)
+        {
+            // rate is the screen's pixel count over 1920×1080: at 1280×1024 it is about 0.63,
+            // giving a size of about 341.
+            float rate = (float)Screen.width * (float)Screen.height / 1080 / 1920;
+            GetComponent<Camera>().orthographicSize = 1080 / 2f * rate;
+        }
+        QualitySettings.vSyncCount = -1;
+        Application.targetFrameRate = 60;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+       
+    }
+
+
+    public void PlaySound(AudioClip audio)
+    {
+        AudioSource audioS = GetComponent<AudioSource>();
+        audioS.PlayOneShot(audio, OptionController.sfx);
+    }
+}

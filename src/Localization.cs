@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Localization
+{
+    private static Dictionary<string, string> dic = Localization.LoadDictionary();
+
+    private static Dictionary<string, string> LoadDictionary()
+    {
+        Dictionary<string, string> dictionary = new Dictionary<string, string>();
+        string text = Resources.Load<TextAsset>("data/zh_cn").text;
+        string[] array = text.Split(new char[]
+        {
+            '#'
+        });
+        // Index 0 is text before the first '#', never an entry.
+        for (int i = 1; i < array.Length; i++)
+        {
+            string text2 = array[i];
+            // An entry without a space gives -1 and throws.
+            int num = text2.IndexOf(' ');
+            string key = text2.Substring(0, num);
+            string value = text2.Substring(num + 1, text2.Length - (num + 1));
+            // Drops each value's last two characters, so every entry needs two trailing
+            // characters.
+            value = value.Substring(0, value.Length - 2);
+            // A duplicate key throws.
+            dictionary.Add(key, value);
+        }
+        return dictionary;
+    }
+
+    public static string Get(string key)
+    {
+        if (Localization.dic.ContainsKey(key))
+        {
+            return Localization.dic[key];
+        }
+        return string.Empty;
+    }
+}
