@@ -271,7 +271,7 @@ public class Ally: Creature {
 		SpriteRenderer image = GameObject.Find("Canvas/down/player").GetComponent<SpriteRenderer>();
 		image.sprite = Resources.Load("chars/head/" + ally.monsterDatum.id, typeof(Sprite)) as Sprite;
 
-		if (ally.skill1 == Skill.SkillType.None) {
+		if (ally.skill1 == Creature.Skill.None) {
 			GameObject.Find("Canvas/down/Canvas/skill1").GetComponent<Text>().text = string.Empty;
 			GameObject.Find("Canvas/down/skill1").transform.localScale = new Vector3(0, 1, 1);
 		} else {
@@ -280,7 +280,7 @@ public class Ally: Creature {
 			GameObject.Find("Canvas/down/skill1").GetComponent<SpriteRenderer>().sprite = Resources.Load("skill_icon/" + ally.skill1.ToString(), typeof(Sprite)) as Sprite;
 		}
 
-		if (ally.skill2 == Skill.SkillType.None) {
+		if (ally.skill2 == Creature.Skill.None) {
 			GameObject.Find("Canvas/down/Canvas/skill2").GetComponent<Text>().text = string.Empty;
 			GameObject.Find("Canvas/down/skill2").transform.localScale = new Vector3(0, 1, 1);
 		} else {

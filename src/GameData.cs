@@ -612,7 +612,7 @@ public class GameData : MonoBehaviour
                 GameObject.Find("Canvas/legion/" + ally.id + "/" + i + "/link_h").transform.localScale = new Vector3(0.0f, 1.0f, 1.0f);
                 GameObject.Find("Canvas/legion/" + ally.id + "/" + i + "/link_v").transform.localScale = new Vector3(0.0f, 1.0f, 1.0f);
 
-                if (ally.capacity[i].skill == Creature.Skill.NONE)
+                if (ally.capacity[i].skill == Creature.Skill.None)
                     continue;
 
                 // A cell with the same skill directly below (+y) lights link_v, and one directly
@@ -807,9 +807,9 @@ public class GameData : MonoBehaviour
     {
 
         float a = 1.0f;
-        foreach (Ally ally in GetInstance().allies)
+        foreach (Ally each in GetInstance().allies)
         {
-            float k = TalentController.ResdownCorrection(ally);
+            float k = TalentController.ResdownCorrection(each);
             if (k < a)
                 a = k;
         }

@@ -463,7 +463,7 @@ public class MonsterController : MonoBehaviour
                 if (monster.legion != -1)
                 {
                     // Cells without a skill never link.
-                    if (monster.capacity[i].skill == Skill.None)
+                    if (monster.capacity[i].skill == Creature.Skill.None)
                     {
                         continue;
                     }
@@ -496,7 +496,7 @@ public class MonsterController : MonoBehaviour
                 }
                 else
                 {
-                    if (monster.capacity[i].skill == Skill.None)
+                    if (monster.capacity[i].skill == Creature.Skill.None)
                     {
                         continue;
                     }
@@ -831,7 +831,7 @@ public class Monster : Creature
                 int a = Random.Range(0, 3);
                 if (a == 0)
                 {
-                    if (talent1.talent != Talent.None)
+                    if (talent1.talent != TalentType.None)
                         if (talent1.level < 12)
                         {
                             talent1.level++;
@@ -840,7 +840,7 @@ public class Monster : Creature
                 }
                 else if (a == 1)
                 {
-                    if (talent2.talent != Talent.None)
+                    if (talent2.talent != TalentType.None)
                         if (talent2.level < 12)
                         {
                             talent2.level++;
@@ -849,7 +849,7 @@ public class Monster : Creature
                 }
                 else
                 {
-                    if (talent3.talent != Talent.None)
+                    if (talent3.talent != TalentType.None)
                         if (talent3.level < 12)
                         {
                             talent3.level++;

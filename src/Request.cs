@@ -31,7 +31,7 @@ public class Capacity
     /// </summary>
     public Capacity(Vector2Int pos, Creature.Skill skill)
     {
-        if (skill == Creature.Skill.NONE)
+        if (skill == Creature.Skill.None)
             skillLevel = 0;
         else
             skillLevel = 1;

@@ -87,7 +87,7 @@ public class TalentController : MonoBehaviour
 				gameObject.transform.Find ("arrow").transform.localScale = new Vector3 (0, 1, 1);
 			}
 		} else if (talent == 5) {
-			if (creature != null && creature.skill1 != SkillType.None) {
+			if (creature != null && creature.skill1 != Creature.Skill.None) {
 
 				if (GameData.GetInstance ().selectedTalent == 5)
 					gameObject.transform.Find ("frame").transform.localScale = new Vector3 (1, 1, 1);
@@ -97,7 +97,7 @@ public class TalentController : MonoBehaviour
 				gameObject.transform.Find ("frame").transform.localScale = new Vector3 (0, 1, 1);
 			}
 		} else if (talent == 6) {
-			if (creature != null && creature.skill2 != SkillType.None) {
+			if (creature != null && creature.skill2 != Creature.Skill.None) {
 				
 				if (GameData.GetInstance ().selectedTalent == 6)
 					gameObject.transform.Find ("frame").transform.localScale = new Vector3 (1, 1, 1);
@@ -150,7 +150,7 @@ public class TalentController : MonoBehaviour
 				GameObject.Find ("Canvas/down/info/text").GetComponent<Text>().text = GetInfomation(creature.talent3);
 			}
 		} else if (no == 5) {
-			if (creature != null && creature.skill1 != SkillType.None) {
+			if (creature != null && creature.skill1 != Creature.Skill.None) {
 				GameData.GetInstance ().selectedTalent = 5;
 
 				// The skill text is looked up by the key "information_skill_" followed by the enum
@@ -158,7 +158,7 @@ public class TalentController : MonoBehaviour
 				GameObject.Find ("Canvas/down/info/text").GetComponent<Text>().text = Localization.Get("information_skill_" + creature.skill1.ToString());
 			}
 		} else if (no == 6) {
-			if (creature != null && creature.skill2 != SkillType.None) {
+			if (creature != null && creature.skill2 != Creature.Skill.None) {
 				GameData.GetInstance ().selectedTalent = 6;
 
 				GameObject.Find ("Canvas/down/info/text").GetComponent<Text>().text = Localization.Get("information_skill_" + creature.skill2.ToString());

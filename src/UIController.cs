@@ -79,7 +79,7 @@ public class UIController : MonoBehaviour {
 		if(GameData.GetInstance().selectedAlly!=null)
 		{
 			Ally ally = GameData.GetInstance().selectedAlly;
-			if (ally.skill1 == Skill_type.none)
+			if (ally.skill1 == Creature.Skill.None)
 			{
 				GameObject.Find("Canvas/down/Canvas/skill1").GetComponent<Text>().text = string.Empty;
 				// An x scale of 0 hides the icon while keeping the object in place for
@@ -92,7 +92,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/skill1").transform.localScale = new Vector3(1, 1, 1);
 			}
 			//skill2
-			if (ally.skill2 == Skill_type.none)
+			if (ally.skill2 == Creature.Skill.None)
 			{
 				GameObject.Find("Canvas/down/Canvas/skill2").GetComponent<Text>().text = string.Empty;
 				GameObject.Find("Canvas/down/skill2").transform.localScale = new Vector3(0, 1, 1);
@@ -108,7 +108,7 @@ public class UIController : MonoBehaviour {
 		if(GameData.GetInstance().selectedMonster!=null)
 		{
 			Monster monster=GameData.GetInstance().selectedMonster;
-			if (monster.skill1 == Skill_type.none)
+			if (monster.skill1 == Creature.Skill.None)
 			{
 				GameObject.Find("Canvas/down/Canvas/skill1").GetComponent<Text>().text = string.Empty;
 				GameObject.Find("Canvas/down/skill1").transform.localScale = new Vector3(0, 1, 1);
@@ -119,7 +119,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/skill1").transform.localScale = new Vector3(1, 1, 1);
 			}
 			//skill2
-			if (monster.skill2 == Skill_type.none)
+			if (monster.skill2 == Creature.Skill.None)
 			{
 				GameObject.Find("Canvas/down/Canvas/skill2").GetComponent<Text>().text = string.Empty;
 				GameObject.Find("Canvas/down/skill2").transform.localScale = new Vector3(0, 1, 1);
@@ -183,7 +183,7 @@ public class UIController : MonoBehaviour {
 					star.localScale = new Vector3(0, 1, 1);
 			}
 
-			if (GameData.GetInstance().selectedAlly.talent1.talent != Talent_type.none)
+			if (GameData.GetInstance().selectedAlly.talent1.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent0").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedAlly.talent1.pic;
 				GameObject.Find("Canvas/down/talent0/level").GetComponent<Text>().text = GameData.GetInstance().selectedAlly.talent1.level.ToString();
@@ -200,7 +200,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/talent0/level").GetComponent<Text>().text = "-";
 			}
 			
-			if (GameData.GetInstance().selectedAlly.talent2.talent != Talent_type.none)
+			if (GameData.GetInstance().selectedAlly.talent2.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent1").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedAlly.talent2.pic;
 				GameObject.Find("Canvas/down/talent1/level").GetComponent<Text>().text = GameData.GetInstance().selectedAlly.talent2.level.ToString();
@@ -213,7 +213,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/talent1/level").GetComponent<Text>().text = "-";
 			}
 
-						if (GameData.GetInstance().selectedAlly.talent3.talent != Talent_type.none)
+						if (GameData.GetInstance().selectedAlly.talent3.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent2").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedAlly.talent3.pic;
 				GameObject.Find("Canvas/down/talent2/level").GetComponent<Text>().text = GameData.GetInstance().selectedAlly.talent3.level.ToString();
@@ -255,7 +255,7 @@ public class UIController : MonoBehaviour {
 					star.localScale = new Vector3(0, 1, 1);
 			}
 
-			if (GameData.GetInstance().selectedMonster.talent1.talent != Talent_type.none)
+			if (GameData.GetInstance().selectedMonster.talent1.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent0").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedMonster.talent1.pic;
 				GameObject.Find("Canvas/down/talent0/level").GetComponent<Text>().text = GameData.GetInstance().selectedMonster.talent1.level.ToString();
@@ -268,7 +268,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/talent0/level").GetComponent<Text>().text = "-";
 			}
 
-			if (GameData.GetInstance().selectedMonster.talent2.talent != Talent_type.none)
+			if (GameData.GetInstance().selectedMonster.talent2.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent1").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedMonster.talent2.pic;
 				GameObject.Find("Canvas/down/talent1/level").GetComponent<Text>().text = GameData.GetInstance().selectedMonster.talent2.level.ToString();
@@ -281,7 +281,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/talent1/level").GetComponent<Text>().text = "-";
 			}
 
-			if (GameData.GetInstance().selectedMonster.talent3.talent != Talent_type.none)
+			if (GameData.GetInstance().selectedMonster.talent3.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent2").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedMonster.talent3.pic;
 				GameObject.Find("Canvas/down/talent2/level").GetComponent<Text>().text = GameData.GetInstance().selectedMonster.talent3.level.ToString();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Floats upward 0.8 units per frame for 80 frames, 64 units in all, then destroys itself.
 /// </summary>
-public class AddSprite : MonoBehaviour
+public class HpSprite : MonoBehaviour
 {
     int time;
     // Start is called before the first frame update
