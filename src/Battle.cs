@@ -360,7 +360,7 @@ public class Battle : MonoBehaviour
         }
         if (reveille != null)
         {
-            MessageSprite.instance.New(reveille.monsterDatum.id, Localization.Get("name_monster_" + reveille.id), Localization.Get("leave_monster_" + reveille.id), true, 3 * 60);
+            MessageSprite.instance.New(reveille.monsterDatum.id, Localization.Get("name_monster_" + reveille.monsterDatum.id), Localization.Get("leave_monster_" + reveille.monsterDatum.id), true, 3 * 60);
         }
     }
 

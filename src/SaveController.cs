@@ -9,6 +9,7 @@ public class SaveController {
 
 	public Save[] save = new Save[3];
 	private int no = 0;
+	private Save blank;
 
 	public static SaveController GetInstance() {
 		if (instance == null) {
@@ -32,28 +33,40 @@ public class SaveController {
 	public void SelectSave(int no) {
 		this.no = no;
 		if (save [no] == null) {
-			Save s = new Save ();
-			foreach (Goods g in GoodsController.GetInstance ().GetAllGoods ()) {
-				if (g.seed == -1) {
-					s.charList.Add (g.id);
-					if (s.charHead == null && g.type == Type.Head) {
-						s.charHead = g.id;
-					}
-				}
-			}
-			save [no] = s;
+			save [no] = NewSave ();
 		}
 	}
 
+	private static Save NewSave() {
+		Save s = new Save ();
+		foreach (Goods g in GoodsController.GetInstance ().GetAllGoods ()) {
+			if (g.seed == -1) {
+				s.charList.Add (g.id);
+				if (s.charHead == null && g.type == Type.Head) {
+					s.charHead = g.id;
+				}
+			}
+		}
+		return s;
+	}
+
 	/// <summary>
-	/// The selected profile, created if it does not exist yet.
+	/// The selected profile. While its slot is empty (none chosen yet, or deleted) a new profile
+	/// that stays out of the slot until Save(), so the menu's empty slot stays empty.
 	/// </summary>
 	public Save GetSave() {
-		SelectSave (no);
-		return save [no];
+		if (save [no] != null) {
+			return save [no];
+		}
+		if (blank == null) {
+			blank = NewSave ();
+		}
+		return blank;
 	}
 
 	public void Save() {
+		save [no] = GetSave ();
+		blank = null;
 		File.WriteAllText (FileName (no), JsonUtility.ToJson (save [no]));
 	}
 }

@@ -37,11 +37,8 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect textureRect { get; private set; }
-        public Rect rect => textureRect;
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, textureRect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            new Sprite { texture = texture, textureRect = rect };
     }
 
     /// <summary>TextAssets come from the program's Resources folder; art that has no file is a blank placeholder named after its path.</summary>
@@ -114,7 +111,6 @@ namespace UnityEngine
         internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
         /// <summary>Seconds; settable in this stand-in (the clip has no curves to give it).</summary>
         public float length;
-        public bool legacy;
         public void AddEvent(AnimationEvent evt)
         {
             int i = events.FindLastIndex(e => e.time <= evt.time);
@@ -245,9 +241,7 @@ namespace UnityEngine
             }
         };
 
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
-
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static string ToJson(object obj, bool prettyPrint = false) => JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
     }
 }

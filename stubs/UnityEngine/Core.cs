@@ -109,9 +109,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-
         /// <summary>A child by name, or a descendant by relative path.</summary>
         public Transform Find(string path)
         {
