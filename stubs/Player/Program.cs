@@ -43,6 +43,12 @@ public static class Program
         KeyCode key = KeyCode.None;
         if ((command == "click" || command == "enter" || command == "exit" || command == "get") && (go = GameObject.Find(arg)) == null)
             output.WriteLine("no such object: " + arg);
+        else if ((command == "click" || command == "enter") && !Shown(go.transform))
+        {
+            // A collapsed object has no area to hit: the click lands on nothing.
+            output.WriteLine("not shown: " + arg);
+            if (command == "click") { Input.Click(0); Frames(1); }
+        }
         else if ((command == "key" || command == "hold" || command == "release") && (!Enum.TryParse(arg, out key) || !Enum.IsDefined(key)))
             output.WriteLine("no such key: " + arg);
         else switch (command)
@@ -85,6 +91,9 @@ public static class Program
     }
 
     static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n");
+
+    /// <summary>True when the object and all its ancestors have a non-zero x scale.</summary>
+    static bool Shown(Transform t) => t == null || (t.localScale.x != 0 && Shown(t.parent));
 
     /// <summary>Prints each non-empty Text under t, skipping objects with a zero x scale.</summary>
     static void Show(Transform t, string path, TextWriter output)
