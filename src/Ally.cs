@@ -349,9 +349,9 @@ public class Ally: Creature {
 		bool tmp1 = false, tmp2 = false;
 		// The crossing flags must be computed before attitude changes, because they compare the
 		// old value. A worship message takes precedence over a loyal one.
-		if (attitude < monsterDatum.worship && attitude + monsterDatum.coinLust > monsterDatum.worship)
+		if (attitude < monsterDatum.worship && attitude + monsterDatum.coinLust >= monsterDatum.worship)
 			tmp1 = true;
-		if (attitude < monsterDatum.loyal && attitude + monsterDatum.coinLust > monsterDatum.loyal)
+		if (attitude < monsterDatum.loyal && attitude + monsterDatum.coinLust >= monsterDatum.loyal)
 			tmp2 = true;
 		attitude += monsterDatum.coinLust;
 		// Spends one coin.
@@ -368,9 +368,9 @@ public class Ally: Creature {
 
 	public void GetHeart() {
 		bool tmp1 = false, tmp2 = false;
-		if (attitude < monsterDatum.worship && attitude + monsterDatum.heartLust > monsterDatum.worship)
+		if (attitude < monsterDatum.worship && attitude + monsterDatum.heartLust >= monsterDatum.worship)
 			tmp1 = true;
-		if (attitude < monsterDatum.loyal && attitude + monsterDatum.heartLust > monsterDatum.loyal)
+		if (attitude < monsterDatum.loyal && attitude + monsterDatum.heartLust >= monsterDatum.loyal)
 			tmp2 = true;
 		attitude += monsterDatum.heartLust;
 		// Spends one heart.

@@ -130,7 +130,7 @@ public class Battle : MonoBehaviour
 
         foreach (Monster monster in MonsterController.GetInstance().monsterList)
         {
-            if (monster.legion == legion)
+            if (monster.legion == legion && Battle.instance.monsters.Contains(monster) == false)
             {
                 Battle.instance.monsters.Add(monster);
                 monster.inBattle = true;
@@ -492,18 +492,22 @@ public class Battle : MonoBehaviour
                 if (dis.x > 0)
                 {
                     dis = new Vector2Int(-1, 0);
+                    moveLimit = Orientation.Left;
                 }
                 else if (dis.x < 0)
                 {
                     dis = new Vector2Int(1, 0);
+                    moveLimit = Orientation.Right;
                 }
                 else if (dis.y < 0)
                 {
                     dis = new Vector2Int(0, 1);
+                    moveLimit = Orientation.Down;
                 }
                 else if (dis.y > 0)
                 {
                     dis = new Vector2Int(0, -1);
+                    moveLimit = Orientation.Up;
                 }
                 // LegionCanMove decides for the whole group using the first monster's legion.
                 if(MonsterController.GetInstance().LegionCanMove(Battle.GetInstance().monsters, Battle.GetInstance().monsters[0].legion, moveLimit))

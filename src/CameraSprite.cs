@@ -13,7 +13,7 @@ public class CameraSprite : MonoBehaviour
         float screenWidth =  Screen.width;
         float screenHeight =  Screen.height;
         float ratio = screenWidth / screenHeight;
-        float defalutRatio = 1920 / 1080;
+        float defalutRatio = 1920f / 1080;
         if (ratio < defalutRatio)
         {
             // rate is the screen's pixel count over 1920×1080: at 1280×1024 it is about 0.63,
@@ -21,7 +21,7 @@ public class CameraSprite : MonoBehaviour
             float rate = (float)Screen.width * (float)Screen.height / 1080 / 1920;
             GetComponent<Camera>().orthographicSize = 1080 / 2f * rate;
         }
-        QualitySettings.vSyncCount = -1;
+        QualitySettings.vSyncCount = 0;
         Application.targetFrameRate = 60;
     }
 

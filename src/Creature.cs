@@ -164,7 +164,7 @@ public class Creature {
             string skillStr = this.skill1.ToString ();
             // The second roll is taken independently. If it matches the first, skill2 becomes
             // None.
-            rnd = Random.Range (0, this.monsterDatum.skills.Length - 1);
+            rnd = Random.Range (0, this.monsterDatum.skills.Length);
             this.skill2 = (Creature.Skill) System.Enum.Parse (typeof (Creature.Skill), this.monsterDatum.skills[rnd]);
             skillStr = this.skill2.ToString ();
             if (skill2 == skill1) {
@@ -324,11 +324,11 @@ public class Creature {
         }
 
         this.capacity = new List<Capacity>();
-        if (!monster.customSkill) {
+        if (!monster.customSkill && monsterDatum.skills.Length != 0) {
             int rnd = Random.Range(0, monsterDatum.skills.Length);
             skill1 = (Creature.Skill)System.Enum.Parse(typeof(Creature.Skill), monsterDatum.skills[rnd]);
             string skillStr = skill1.ToString();
-            rnd = Random.Range(0, monsterDatum.skills.Length - 1);
+            rnd = Random.Range(0, monsterDatum.skills.Length);
             skill2 = (Creature.Skill)System.Enum.Parse(typeof(Creature.Skill), monsterDatum.skills[rnd]);
             skillStr = skill2.ToString();
             if (skill2 == skill1) {
@@ -686,6 +686,7 @@ public class Creature {
                 }
             }
             myTexture2.Apply ();
+            Object.Destroy (myTexture);
             // Top-left pivot at 1 pixel per unit, so texture pixels line up with the 96/90 unit
             // cell grid.
             Sprite s = Sprite.Create (myTexture2, new Rect (0, 0, 96 * (maxX + 1) + 4, 90 * (maxY + 1) + 4), new Vector2 (0, 1), 1);
@@ -922,10 +923,9 @@ public class Creature {
         }
         buff += val;
 
-        // The buff is floored at 10, so unless the total is negative, defence ends up at least 10%
-        // above its summed value.
-        if (buff < 10) {
-            buff = 10;
+        // The buff is floored at -10, so Terror lowers defence by at most 10%.
+        if (buff < -10) {
+            buff = -10;
         }
 
         def = (int) (def * (1f + 0.01f * buff));
@@ -1006,7 +1006,7 @@ public class Creature {
 
     // アニメーション、ディレイなどのマジックナンバー
     public int GetHitFlame () {
-        int spd = GetSpd ();
+        int spd = Mathf.Max (GetSpd (), 1);
 
         // Frames between actions. Speed 100 gives 200/100*60 = 120 frames, and speed 200 gives 60.
         return (int) ((200 / (double) spd) * 60);

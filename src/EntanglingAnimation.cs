@@ -21,7 +21,7 @@ public class EntanglingAnimation: MonoBehaviour{
 		pic[1] = Resources.Load("animation/entangling/1", typeof(Sprite)) as Sprite;
 		pic[2] = Resources.Load("animation/entangling/2", typeof(Sprite)) as Sprite;
 		pic[3] = Resources.Load("animation/entangling/3", typeof(Sprite)) as Sprite;
-		pic[4] = Resources.Load("animation/entangling/3", typeof(Sprite)) as Sprite;
+		pic[4] = Resources.Load("animation/entangling/4", typeof(Sprite)) as Sprite;
 	}
 
 	//============================================================
@@ -52,19 +52,19 @@ public class EntanglingAnimation: MonoBehaviour{
 		else{
 			// 15frame.
 			if(timer<15){
-				if(start>10){
+				if(timer>10){
 					GetComponent<SpriteRenderer>().sprite = pic[2];
 				}
-				else if(start>5){
+				else if(timer>5){
 					GetComponent<SpriteRenderer>().sprite = pic[1];
 				}
-				else if(start>0){
+				else if(timer>0){
 					GetComponent<SpriteRenderer>().sprite = pic[0];
 				}
 				else{
-					// start is 0 after the intro, so this runs as soon as timer is below 15.
 					Destroy(gameObject);
 				}
+				return;
 			}
 			// The loop alternates pic 3 and 4 every 5 timer units.
 			int num = timer/5;

@@ -55,9 +55,9 @@ public class HeroSelect : MonoBehaviour {
 	/// </summary>
 	public void RefreshMe(string heroId) {
 		this.heroId = heroId;
+		GetComponent<SpriteRenderer> ().sprite = Resources.Load ("menu_ui/heros/" + heroId, typeof(Sprite)) as Sprite;
 		Destroy (gameObject.GetComponent<PolygonCollider2D> ());
 		gameObject.AddComponent<PolygonCollider2D> ();
-		GetComponent<SpriteRenderer> ().sprite = Resources.Load ("menu_ui/heros/" + heroId, typeof(Sprite)) as Sprite;
 		GetComponent<SpriteRenderer> ().color = new Color (0.4f, 0.4f, 0.4f, 1f);
 		select = false;
 		// Heroes not in the save are locked and show the lock child.

@@ -279,7 +279,7 @@ public class MonsterController : MonoBehaviour
                 Vector2Int newReferPos = new Vector2Int(0, 0);
                 while (ContactTest(newReferPos, legion[i], referPos, legion))
                 {
-                    int a = Random.Range(0, 1);
+                    int a = Random.Range(0, 2);
                     if (a == 0)
                     {
                         newReferPos += new Vector2Int(1, 0);
@@ -365,6 +365,10 @@ public class MonsterController : MonoBehaviour
         fpos =
             Utils.PosForNewMonsters(cap, startX, startX + GameData.GetInstance().mapData.levels[level].length,
                 GameData.GetInstance().mapHeight);
+        if (fpos == new Vector2Int(-1,-1))
+        {
+            return;
+        }
 
         foreach (CustomMonster monsterI in legion.monsters)
         {
@@ -395,16 +399,16 @@ public class MonsterController : MonoBehaviour
                 switch (way)
                 {
                     case Orientation.Up:
-                        cap = pos + new Vector2Int(0, -1);
+                        cap = pos + capacity.Pos() + new Vector2Int(0, -1);
                         break;
                     case Orientation.Down:
-                        cap = pos + new Vector2Int(0, 1);
+                        cap = pos + capacity.Pos() + new Vector2Int(0, 1);
                         break;
                     case Orientation.Left:
-                        cap = pos + new Vector2Int(-1, 0);
+                        cap = pos + capacity.Pos() + new Vector2Int(-1, 0);
                         break;
                     case Orientation.Right:
-                        cap = pos + new Vector2Int(1, 0);
+                        cap = pos + capacity.Pos() + new Vector2Int(1, 0);
                         break;
                 }
 
@@ -1107,9 +1111,9 @@ public class Monster : Creature
             }
         }
 
-        // The hop height follows a sine of the remaining jump time. At half of GameData's move
+        // The hop height follows a sine of the remaining jump time. At half of the monster's move
         // time it gives sin(π/2) = 1, for a peak offset of +10.
-        float y = Mathf.Sin(Mathf.PI * jumpTime / GameData.GetInstance().GetMoveTime());
+        float y = Mathf.Sin(Mathf.PI * jumpTime / GetMoveTime());
 
         monsterTransfrom.localPosition =
             new Vector3(4, y * 10 - 4, monsterTransfrom.localPosition.z);
@@ -1118,7 +1122,7 @@ public class Monster : Creature
     public int GetMoveTime()
     {
         // With a speed of 5: 50 / 5 * 60 = 600 ticks per cell.
-        return (int) ((100 / 2) / GetSpd() * 60);
+        return (int) ((100 / 2) / Mathf.Max(GetSpd(), 1) * 60);
     }
 
     /// <summary>

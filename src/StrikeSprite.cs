@@ -30,9 +30,9 @@ public class StrikeSprite : MonoBehaviour
         if(time <= 0)
         {
             GameData.GetInstance().pause = false;
-            // When done, the game is unpaused and the CooperationSprite component is removed from
+            // When done, the game is unpaused and this StrikeSprite component is removed from
             // legion.
-            Destroy(GameObject.Find("Canvas/legion").GetComponent<CooperationSprite>());
+            Destroy(GameObject.Find("Canvas/legion").GetComponent<StrikeSprite>());
         }
         else if(time > 45)
         {

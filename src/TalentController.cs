@@ -954,17 +954,17 @@ public class TalentController : MonoBehaviour
 			// and leaves 70, and a second slot of 30 then moves 21.
 			int injury_ = (int)(creature.talent1.parameter0 [creature.talent1.level - 1]) * dmg / 100;
 			dmg -= injury_;
-			creature.Damage ((int)(1 - creature.talent1.parameter1 [creature.talent1.level - 1]) * injury_ / 100, false, 0);
+			creature.Damage ((int)(100 - creature.talent1.parameter1 [creature.talent1.level - 1]) * injury_ / 100, false, 0);
 		}
 		if (creature.talent2.talent == TalentType.Defense) {
 			int injury_ = (int)(creature.talent2.parameter0 [creature.talent2.level - 1]) * dmg / 100;
 			dmg -= injury_;
-			creature.Damage ((int)(1 - creature.talent2.parameter1 [creature.talent2.level - 1]) * injury_ / 100, false, 0);
+			creature.Damage ((int)(100 - creature.talent2.parameter1 [creature.talent2.level - 1]) * injury_ / 100, false, 0);
 		}
 		if (creature.talent3.talent == TalentType.Defense) {
 			int injury_ = (int)(creature.talent3.parameter0 [creature.talent3.level - 1]) * dmg / 100;
 			dmg -= injury_;
-			creature.Damage ((int)(1 - creature.talent3.parameter1 [creature.talent3.level - 1]) * injury_ / 100, false, 0);
+			creature.Damage ((int)(100 - creature.talent3.parameter1 [creature.talent3.level - 1]) * injury_ / 100, false, 0);
 		}
 
 		return dmg;
@@ -1996,17 +1996,16 @@ public class TalentController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only counters other than 1 are set back to 0. A slot that has already fired keeps counter 1,
-	/// so this call does not re-arm it.
+	/// A slot that has already fired (counter 1) is set back to 0, so the skill is armed again.
 	/// </summary>
 	public static void BossSkill5_2_Reset(Creature creature) {
-		if (creature.talent1.talent == TalentType.BossSkill5_2 && creature.talent1.counter != 1) {
+		if (creature.talent1.talent == TalentType.BossSkill5_2 && creature.talent1.counter == 1) {
 			creature.talent1.counter = 0;
 		}
-		if (creature.talent2.talent == TalentType.BossSkill5_2 && creature.talent2.counter != 1) {
+		if (creature.talent2.talent == TalentType.BossSkill5_2 && creature.talent2.counter == 1) {
 			creature.talent2.counter = 0;
 		}
-		if (creature.talent3.talent == TalentType.BossSkill5_2 && creature.talent3.counter != 1) {
+		if (creature.talent3.talent == TalentType.BossSkill5_2 && creature.talent3.counter == 1) {
 			creature.talent3.counter = 0;
 		}
 	}

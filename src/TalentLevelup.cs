@@ -34,7 +34,7 @@ public class TalentLevelup : MonoBehaviour
         {
             Talent t = null;
             // selectedTalent 0 means no talent is selected, so nothing is upgraded.
-            if(GameData.GetInstance().selectedTalent == 0)
+            if(GameData.GetInstance().selectedTalent == 0 && no != 4)
             {
                 return;
             }

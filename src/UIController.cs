@@ -236,6 +236,7 @@ public class UIController : MonoBehaviour {
 		}
 		else if (GameData.GetInstance().selectedMonster != null)
 		{
+			lv.text = GameData.GetInstance().selectedMonster.level.ToString();
 			atk.text = GameData.GetInstance().selectedMonster.GetAtk().ToString();
 			spd.text = GameData.GetInstance().selectedMonster.GetSpd().ToString();
 			def.text = GameData.GetInstance().selectedMonster.GetDef().ToString();

@@ -315,6 +315,7 @@ public class Utils
                 {
                     if (y == -1 || p.y <= y)
                     {
+                        if (p.y < y) freePos.Clear();
                         y = p.y;
                         freePos.Add(p);
                     }
@@ -360,6 +361,7 @@ public class Utils
                 {
                     if (y == -1 || p.y >= y)
                     {
+                        if (p.y > y) freePos.Clear();
                         y = p.y;
                         freePos.Add(p);
                     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -109,6 +110,94 @@ public class BattleTests
     }
 
     [Fact]
+    public void TerrorLowersTheDefenceOfTheOtherSideInBattle()
+    {
+        Play play = new Play();
+        play.QuickGame();
+        play.Run("key D", "frames 20", "click front/enlist/attack", "frames 1");
+        Ally hero = Data.allies[0];
+        Monster slime = Fight.monsters[0];
+        int def = hero.GetDef();
+        slime.capacity[0].skill = Creature.Skill.Terror;
+        slime.capacity[0].skillLevel = 4;
+        slime.ResetSkillBuffer();
+        Assert.True(hero.GetDef() < def);
+    }
+
+    [Fact]
+    public void ADefenderTakesTheShareOfTheBlowThatItsTalentLeavesIt()
+    {
+        Play play = new Play();
+        play.QuickGame();
+        play.Run("key D", "frames 20", "click front/enlist/recruit", "frames 2");
+        Ally hero = Data.allies[0], slime = Data.allies[1];
+        slime.talent1 = new Talent { talent = TalentType.Defense, parameter0 = new[] { 50f }, parameter1 = new[] { 40f } };
+        Assert.Equal(50, TalentController.DefenseCorrection(slime, hero, 100));
+        int taken = (100 - 40) * 50 / 100 - (int)(0.25 * (slime.GetDef() + 1) + 0.5);
+        Assert.Equal(taken, (1 - slime.hp) * slime.GetMaxHp(), 2);
+    }
+
+    [Fact]
+    public void AtSpeedZeroHitsAndStepsAreAsSlowAsAtSpeedOne()
+    {
+        Play play = new Play();
+        play.QuickGame();
+        Ally hero = Data.allies[0];
+        Monster slime = MonsterController.GetInstance().monsterList.Find(m => m.id == "0");
+        hero.spd = slime.spd = -1000;
+        Assert.Equal(0, hero.GetSpd());
+        Assert.Equal(200 * 60, hero.GetHitFlame());
+        Assert.Equal(50 * 60, slime.GetMoveTime());
+    }
+
+    [Fact]
+    public void AFightingLegionStepsTowardThePartyOnlyWhereEachOfItsCellsIsFree()
+    {
+        Play play = new Play();
+        play.QuickGame();
+        // A 2×2 ogre of legion 9 to the party's right: its step left is free at (8,2), and blocked
+        // at (5,3) by the slime at (4,4) under its lower row.
+        Monster ogre = new Monster("ogre", "ogre", new Vector2Int(8, 2), 9);
+        Fight.monsters.Add(ogre);
+        Fight.MonstersMove();
+        Assert.Equal(new Vector2Int(7, 2), ogre.position);
+        ogre.position = new Vector2Int(5, 3);
+        ogre.moveTime = 0;
+        Fight.MonstersMove();
+        Assert.Equal(new Vector2Int(5, 3), ogre.position);
+    }
+
+    [Fact]
+    public void ACustomLegionIsMadeFromItsDataAndOnlyWhereItFits()
+    {
+        Play play = new Play();
+        play.QuickGame();
+        List<Monster> monsters = MonsterController.GetInstance().monsterList;
+        int count = monsters.Count;
+        CustomMonster Goblin(int y) => new CustomMonster { id = "goblin", y = y, talent0 = "", talent1 = "", talent2 = "", skill0 = "", skill1 = "", skills = new CustomSkill[0] };
+        // Nowhere on the stage has room for a member ten rows down: nothing is placed.
+        MonsterController.GetInstance().NewLegion(new CustomLegion { monsters = new[] { Goblin(10) } }, 0);
+        Assert.Equal(count, monsters.Count);
+        // A member of a kind whose data lists no skills still gets its cells, without skills.
+        MonsterDatum goblin = MonsterData.GetMonster("goblin");
+        string[] skills = goblin.skills;
+        try
+        {
+            goblin.skills = new string[0];
+            MonsterController.GetInstance().NewLegion(new CustomLegion { monsters = new[] { Goblin(0) } }, 0);
+        }
+        finally
+        {
+            goblin.skills = skills;
+        }
+        Monster made = monsters[count];
+        Assert.Single(made.capacity);
+        Assert.Equal(Creature.Skill.None, made.skill1);
+        Assert.True(made.position.x >= 0 && made.position.y >= 0);
+        Assert.DoesNotContain("error", play.Log);
+    }
+
+    [Fact]
     public void ALegionFightsAsOneAndFillingTheStageBringsItsBoss()
     {
         Play play = new Play();
@@ -117,6 +206,9 @@ public class BattleTests
         play.Run("key S", "frames 20", "key S");
         Assert.Equal(2, Fight.monsters.Count);
         Assert.All(Fight.monsters, m => Assert.Equal(0, m.legion));
+        // The legion called in again while it fights: none of its monsters joins twice.
+        Battle.StartBattle(0, true);
+        Assert.Equal(2, Fight.monsters.Count);
         RunBattle(play);
         Assert.Equal(4, Data.levelProcess);
         Assert.Equal(1f, play.ScaleX("Canvas/boss"));
@@ -233,6 +325,10 @@ public class BattleTests
     {
         Play play = new Play();
         play.QuickGame();
+        // A strike's pause ends after 60 frames, and then it leaves pausing to the pause button.
+        GameObject.Find("Canvas/legion").GetComponent<StrikeSprite>().Init();
+        play.Run("frames 61");
+        Assert.False(Data.pause);
         play.Run("click Canvas/up/pause");
         Assert.True(Data.pause);
         Assert.Equal(1f, play.ScaleX("menu/pause"));

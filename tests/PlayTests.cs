@@ -116,6 +116,7 @@ public class PlayTests
     public void ClickingACellSelectsTheMonsterOrTheAllyOnItAndTheHudShowsIt()
     {
         Play play = Game();
+        Data.allies[0].level = 5; // the HUD must not keep it once a monster is selected
         play.Run("click Canvas/up/pause", "click Canvas/lattice/3_6", "click menu/pause/continue");
         Assert.Null(Data.selectedMonster);
         play.Run("click Canvas/lattice/3_6", "frames 1");
@@ -123,6 +124,7 @@ public class PlayTests
         Assert.Equal("goblin", goblin.monsterDatum.id);
         Assert.Null(Data.selectedAlly);
         string shown = play.Run("show");
+        Assert.Contains("Canvas/down/Canvas/lv: 1\n", shown);
         Assert.Contains("Canvas/down/Canvas/atk: " + goblin.GetAtk() + "\n", shown);
         Assert.Contains("Canvas/down/Canvas/def: " + goblin.GetDef() + "\n", shown);
         Assert.Contains("Canvas/down/Canvas/hp: " + goblin.GetMaxHp() + "/" + goblin.GetMaxHp() + "\n", shown);
@@ -130,8 +132,9 @@ public class PlayTests
         Assert.Equal(CooperationSprite.white, GameObject.Find(goblin.path + "/0").GetComponent<SpriteRenderer>().color);
         Assert.Equal(CooperationSprite.yellow, GameObject.Find("Canvas/legion/player/0").GetComponent<SpriteRenderer>().color);
 
-        play.Run("click Canvas/lattice/3_4", "frames 1");
         Ally hero = Data.allies[0];
+        hero.level = 1;
+        play.Run("click Canvas/lattice/3_4", "frames 1");
         Assert.Same(hero, Data.selectedAlly);
         Assert.Null(Data.selectedMonster);
         shown = play.Run("show");
@@ -238,6 +241,7 @@ public class PlayTests
         hero.capacity[1].skill = Creature.Skill.None;
         hero.capacity[1].skillLevel = 0;
         hero.sp = 1;
+        Data.selectedTalent = 0; // the spread needs no talent selected
         play.Run("click Canvas/down/talent3/arrow");
         Assert.True(Data.skillSpread && Data.pause);
         play.Run("click Canvas/lattice/5_5", "click Canvas/lattice/2_4");

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -24,5 +25,22 @@ public class StartTests
             Assert.Contains("Canvas/down/Canvas/" + resource + ": 6", shown);
         Assert.Contains("Canvas/up/text/population: 01", shown);
         Assert.DoesNotContain("error", play.Log);
+    }
+
+    [Fact]
+    public void OnAScreenNarrowerThan16By9TheCameraSizeFollowsThePixelCount()
+    {
+        try
+        {
+            Screen.width = 1280;
+            Screen.height = 1024;
+            new Play().Run("frames 1");
+            Assert.Equal(1080 / 2f * 1280 * 1024 / 1080 / 1920, GameObject.Find("Main Camera").GetComponent<Camera>().orthographicSize, 2);
+        }
+        finally
+        {
+            Screen.width = 1920;
+            Screen.height = 1080;
+        }
     }
 }

@@ -54,7 +54,7 @@ public static class GameScene
         // The map: BackgroundController scrolls the background and puts legion and monsters at (-960, 537);
         // creatures are drawn in them at Utils.LatticeToCoordinate of their screen cell.
         Make("Canvas/background", -960, 540).With<BackgroundController>();
-        // StrikeSprite (which nothing starts) ends by removing Canvas/legion's CooperationSprite: it sits there.
+        // StrikeSprite (which nothing starts) ends by removing itself from Canvas/legion: it sits there.
         Make("Canvas/legion", -960, 537).With<StrikeSprite>();
         Make("Canvas/monsters", -960, 537);
         // UIController.Start makes its 20×10 cells "column_row" (each with a ClickSprite) at (i*96, -j*90-60),

@@ -207,8 +207,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1920;
-        public static int height => 1080;
+        public static int width = 1920;
+        public static int height = 1080;
     }
 
     public static class QualitySettings

@@ -86,6 +86,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
+        public static int Max(int a, int b) => Math.Max(a, b);
         public static float Sin(float f) => (float)Math.Sin(f);
     }
 
