@@ -296,13 +296,13 @@ public class Ally: Creature {
 	/// </summary>
 	public bool CanMove (Vector2Int pos) {
 		foreach (var a in capacity) {
-			Vector2Int compare = pos + new Vector2Int(a.Pos().x, a.Pos().y);
+			Vector2Int compare = pos + a.Pos();
 			if (compare.y < 0 || compare.y >= GameData.GetInstance().mapHeight || compare.x < 0 || compare.x >= GameData.GetInstance().mapLength) {
 				return false;
 			}
 			foreach (var monster in MonsterController.GetInstance().monsterList) {
 				foreach (var po in monster.capacity) {
-					Vector2Int toCompare = monster.position + new Vector2Int(po.Pos().x, po.Pos().y);
+					Vector2Int toCompare = monster.position + po.Pos();
 					if (compare == toCompare) {
 						return false;
 					}
@@ -311,7 +311,7 @@ public class Ally: Creature {
 			foreach (var ally in GameData.GetInstance().allies) {
 				if (ally != this) {
 					foreach (var p in ally.capacity) {
-						Vector2Int toCompare = ally.position + new Vector2Int(p.Pos().x, p.Pos().y);
+						Vector2Int toCompare = ally.position + p.Pos();
 						if (compare == toCompare) {
 							return false;
 						}

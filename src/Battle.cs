@@ -59,7 +59,7 @@ public class Battle : MonoBehaviour
         UIController.ShowMessage(Localization.Get("war_monster_" + monster.monsterDatum.id), monster.monsterDatum.id);
         // This method can also run during a battle to add another monster; the mask and the ally
         // resets below happen only on the first call.
-        if (Battle.instance.battle == false)
+        if (!Battle.instance.battle)
         {
             Transform mask = GameObject.Find("Canvas/mask").transform;
             mask.localScale = new Vector3(1, 1, 1);
@@ -76,7 +76,7 @@ public class Battle : MonoBehaviour
             }
         }
         // The Contains check keeps a monster from joining twice when it triggers the battle again.
-        if (Battle.instance.monsters.Contains(monster) == false)
+        if (!Battle.instance.monsters.Contains(monster))
         {
             Battle.instance.monsters.Add(monster);
             monster.inBattle = true;
@@ -110,7 +110,7 @@ public class Battle : MonoBehaviour
     {
         GameData.GetInstance().enlist = false;
         GetInstance().legionStart = legionStart;
-        if (Battle.instance.battle == false)
+        if (!Battle.instance.battle)
         {
             Transform mask = GameObject.Find("Canvas/mask").transform;
             mask.localScale = new Vector3(1, 1, 1);
@@ -130,7 +130,7 @@ public class Battle : MonoBehaviour
 
         foreach (Monster monster in MonsterController.GetInstance().monsterList)
         {
-            if (monster.legion == legion && Battle.instance.monsters.Contains(monster) == false)
+            if (monster.legion == legion && !Battle.instance.monsters.Contains(monster))
             {
                 Battle.instance.monsters.Add(monster);
                 monster.inBattle = true;
@@ -200,7 +200,7 @@ public class Battle : MonoBehaviour
             Ally ally = GameData.GetInstance().allies[i];
             // 击杀判定
             // 死亡エクスプレス
-            if (ally.dead == true)
+            if (ally.dead)
             {
                 TalentController.Detonate(ally);
                 GameData.GetInstance().RemoveAlly(ally);
@@ -217,7 +217,7 @@ public class Battle : MonoBehaviour
             Monster monster = Battle.GetInstance().monsters[i];
             // 击杀判定
             // 死亡エクスプレス
-            if (monster.dead == true)
+            if (monster.dead)
             {
                 TalentController.Detonate(monster);
                 // Each reward from the monster's data is applied when nonzero, so negative values
@@ -322,7 +322,7 @@ public class Battle : MonoBehaviour
             // Once level progress is full the map's monsters are removed and a boss is added,
             // unless isBoss is already set.
             MonsterController.GetInstance().RemoveAll();
-            if (GameData.GetInstance().isBoss == false)
+            if (!GameData.GetInstance().isBoss)
             {
                 GameObject.Find("Canvas/boss").GetComponent<BossAnimation>().StartAnimation(MonsterController.GetInstance().AddBoss(GameData.GetInstance().level));
             }
@@ -372,7 +372,7 @@ public class Battle : MonoBehaviour
     {
         // Bosses give only seed; other monsters also fill levelProcess, capped at levelMaxProcess:
         // 28 of 30 plus a level-5 kill gives 30, not 33.
-        if (monster.boss == false)
+        if (!monster.boss)
         {
             SeedController.instance.seed += monster.monsterDatum.level;
             GameData.GetInstance().levelProcess += monster.monsterDatum.level;

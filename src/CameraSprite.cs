@@ -18,7 +18,7 @@ public class CameraSprite : MonoBehaviour
         {
             // rate is the screen's pixel count over 1920×1080: at 1280×1024 it is about 0.63,
             // giving a size of about 341.
-            float rate = (float)Screen.width * (float)Screen.height / 1080 / 1920;
+            float rate = screenWidth * screenHeight / 1080 / 1920;
             GetComponent<Camera>().orthographicSize = 1080 / 2f * rate;
         }
         QualitySettings.vSyncCount = 0;
@@ -34,7 +34,6 @@ public class CameraSprite : MonoBehaviour
 
     public void PlaySound(AudioClip audio)
     {
-        AudioSource audioS = GetComponent<AudioSource>();
-        audioS.PlayOneShot(audio, OptionController.sfx);
+        GetComponent<AudioSource>().PlayOneShot(audio, OptionController.sfx);
     }
 }

@@ -19,12 +19,11 @@ public class CoinsControllor : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        GameObject t = gameObject;
         if(GameData.GetInstance().selectedResourse != 4)
         {
-            t.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,0);
+            gameObject.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,0);
         } else {
-            t.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,1);
+            gameObject.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,1);
         }
 
         // The count is shown truncated to a whole number.

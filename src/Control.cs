@@ -108,7 +108,7 @@ public class Control : MonoBehaviour
         }
 
         // 切换速度
-        if(Input.GetKeyDown(KeyCode.Tab) && tabDown == false)
+        if(Input.GetKeyDown(KeyCode.Tab) && !tabDown)
         {
             // OnGUI can run several times per frame while GetKeyDown stays true, so tabDown keeps
             // one Tab press from stepping the speed more than once. Speed cycles 1, 2, 4, 1; any

@@ -161,12 +161,10 @@ public class Creature {
             // Skill names in the data must match Skill members exactly. Enum.Parse throws for any
             // other name.
             this.skill1 = (Creature.Skill) System.Enum.Parse (typeof (Creature.Skill), this.monsterDatum.skills[rnd]);
-            string skillStr = this.skill1.ToString ();
             // The second roll is taken independently. If it matches the first, skill2 becomes
             // None.
             rnd = Random.Range (0, this.monsterDatum.skills.Length);
             this.skill2 = (Creature.Skill) System.Enum.Parse (typeof (Creature.Skill), this.monsterDatum.skills[rnd]);
-            skillStr = this.skill2.ToString ();
             if (skill2 == skill1) {
                 skill2 = Skill.None;
             }
@@ -198,8 +196,6 @@ public class Creature {
                     this.capacity.Add (new Capacity (pos, Creature.Skill.None));
                 }
             }
-            string skill1Str = skill1.ToString ();
-            string skill2Str = skill2.ToString ();
             // A skill that GetMySkill reports as zero is dropped. If skill1 drops and skill2
             // survives, skill2 moves up, so skill1 is never None while skill2 is set.
             if (GetMySkill (this.skill2) == 0) {
@@ -327,10 +323,8 @@ public class Creature {
         if (!monster.customSkill && monsterDatum.skills.Length != 0) {
             int rnd = Random.Range(0, monsterDatum.skills.Length);
             skill1 = (Creature.Skill)System.Enum.Parse(typeof(Creature.Skill), monsterDatum.skills[rnd]);
-            string skillStr = skill1.ToString();
             rnd = Random.Range(0, monsterDatum.skills.Length);
             skill2 = (Creature.Skill)System.Enum.Parse(typeof(Creature.Skill), monsterDatum.skills[rnd]);
-            skillStr = skill2.ToString();
             if (skill2 == skill1) {
                 skill2 = Skill.None;
             }
@@ -359,8 +353,6 @@ public class Creature {
                     capacity.Add(new Capacity(capa, Skill.None));
                 }
             }
-            string skill1Str = skill1.ToString();
-            string skill2Str = skill2.ToString();
             if (GetMySkill(skill2) == 0) {
                 skill2 = Skill.None;
             }
@@ -689,8 +681,7 @@ public class Creature {
             Object.Destroy (myTexture);
             // Top-left pivot at 1 pixel per unit, so texture pixels line up with the 96/90 unit
             // cell grid.
-            Sprite s = Sprite.Create (myTexture2, new Rect (0, 0, 96 * (maxX + 1) + 4, 90 * (maxY + 1) + 4), new Vector2 (0, 1), 1);
-            backRenderer.sprite = s;
+            backRenderer.sprite = Sprite.Create (myTexture2, new Rect (0, 0, 96 * (maxX + 1) + 4, 90 * (maxY + 1) + 4), new Vector2 (0, 1), 1);
 
             GameObject gauge = new GameObject ("hp");
             gauge.transform.parent = me.transform;
@@ -1563,15 +1554,15 @@ public class Creature {
     }
 
     public void RestoreHealth () {
-        float power = (float) TalentController.RestoreHealthCorrection(this);
+        float power = TalentController.RestoreHealthCorrection(this);
         power /= 100;
         // Heals a talent-given percentage of current attack. Example: atk 50 at 20 heals 10.
         this.Heal (GetAtk () * power);
     }
 
     public void Swept () {
-        int value = (int) TalentController.ShakeCorrection(this);
-        value += (int) TalentController.BossSkill2_1(this);
+        int value = TalentController.ShakeCorrection(this);
+        value += TalentController.BossSkill2_1(this);
         // Flat damage to every enemy on the field. A total of 0 does nothing, because Damage
         // ignores zero.
         if (ally) {
@@ -1955,10 +1946,7 @@ public class Creature {
     }
 
     public void ShakeAnimation () {
-        List<Capacity> capas = this.capacity;
-        GameObject target = null;
-
-        target = GameObject.Find (this.path);
+        GameObject target = GameObject.Find (this.path);
         if (target == null) {
             return;
         }
@@ -1971,10 +1959,7 @@ public class Creature {
     }
 
     public void StunAnimation (int timer) {
-        List<Capacity> capas = this.capacity;
-        GameObject target = null;
-
-        target = GameObject.Find (this.path);
+        GameObject target = GameObject.Find (this.path);
         if (target == null) {
             return;
         }
@@ -1992,10 +1977,7 @@ public class Creature {
     }
 
     public void EntanglingAnimation (int timer) {
-        List<Capacity> capas = capacity;
-        GameObject target = null;
-
-        target = GameObject.Find (path);
+        GameObject target = GameObject.Find (path);
         if (target == null) {
             return;
         }

@@ -41,8 +41,6 @@ public class GameData : MonoBehaviour
 
     public Orientation orientation;
 
-    private Capacity[] Capacities;
-
     //内部信息
     public List<Ally> allies;
     public List<GameEvent> dialogs;
@@ -434,7 +432,6 @@ public class GameData : MonoBehaviour
         // same frame.
         for(int i=0;i<allies.Count;i++)
         {
-            int a = allies.Count;
             allies [i].Refresh();
         }
 
@@ -537,8 +534,7 @@ public class GameData : MonoBehaviour
             result = Resources.Load<TextAsset>("data/" + name).text;
         }
 
-        MapData data = JsonUtility.FromJson<MapData>(result);
-        this.mapData = data;
+        this.mapData = JsonUtility.FromJson<MapData>(result);
 
 
     }
@@ -884,7 +880,6 @@ public class GameData : MonoBehaviour
         if (ally != null)
         {
 
-            GameObject allyGO = GameObject.Find("Canvas/legion/" + ally.id);
             GameObject capacityGO = GameObject.Find("Canvas/legion/" + ally.id + "/" + capacity.id);
 
 

@@ -27,8 +27,7 @@ public class ItemData
     {
         String dataAsJson = Resources.Load<TextAsset>("data/items").text;
 
-        ItemData data = JsonUtility.FromJson<ItemData>(dataAsJson);
-        instance = data;
+        instance = JsonUtility.FromJson<ItemData>(dataAsJson);
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class ItemSprite : MonoBehaviour
     {
         // The object name must be an integer, or int.Parse throws.
         int i = int.Parse(this.gameObject.name);
-        if (GameData.GetInstance().pause == true || GameData.GetInstance().enlist == true || GameData.GetInstance().animationing == true)
+        if (GameData.GetInstance().pause || GameData.GetInstance().enlist || GameData.GetInstance().animationing)
         {
             return;
         }

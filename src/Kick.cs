@@ -31,7 +31,7 @@ public class Kick : MonoBehaviour
         time = 5;
         gameObject.transform.localScale = new Vector3(0, 1, 1);
         // The player's own ally is never dismissed, and nothing is dismissed while enlisting.
-        if (GameData.GetInstance().selectedAlly != null && GameData.GetInstance().pause == false && GameData.GetInstance().enlist == false && GameData.GetInstance().animationing == false && !GameData.GetInstance().selectedAlly.id.Equals("player"))
+        if (GameData.GetInstance().selectedAlly != null && !GameData.GetInstance().pause && !GameData.GetInstance().enlist && !GameData.GetInstance().animationing && !GameData.GetInstance().selectedAlly.id.Equals("player"))
         {
             GameData.GetInstance().RemoveAlly(GameData.GetInstance().selectedAlly);
         }

@@ -40,8 +40,7 @@ public class LootPool
             dataAsJson = Resources.Load<TextAsset>("data/loot").text;
         }
 
-        LootPool data = JsonUtility.FromJson<LootPool>(dataAsJson);
-        instance = data;
+        instance = JsonUtility.FromJson<LootPool>(dataAsJson);
     }
 
     /// <summary>

@@ -106,16 +106,15 @@ public class LegionCustom
             dataAsJson = Resources.Load<TextAsset>("data/custom_legion").text;
         }
 
-        LegionCustom data = JsonUtility.FromJson<LegionCustom>(dataAsJson);
-        instance = data;
+        instance = JsonUtility.FromJson<LegionCustom>(dataAsJson);
     }
 
     /// <summary>
     /// Both bounds are inclusive; min greater than max gives an empty list.
     /// </summary>
-    public static System.Collections.Generic.List<CustomLegion> GetLevelList(int min,int max)
+    public static List<CustomLegion> GetLevelList(int min,int max)
     {
-        System.Collections.Generic.List<CustomLegion> list = new System.Collections.Generic.List<CustomLegion>();
+        List<CustomLegion> list = new List<CustomLegion>();
         foreach(CustomLegion cl in LegionCustom.GetInstance().legions)
         {
             if (cl.level >= min && cl.level <= max)

@@ -1122,7 +1122,7 @@ public class Monster : Creature
     public int GetMoveTime()
     {
         // With a speed of 5: 50 / 5 * 60 = 600 ticks per cell.
-        return (int) ((100 / 2) / Mathf.Max(GetSpd(), 1) * 60);
+        return (100 / 2) / Mathf.Max(GetSpd(), 1) * 60;
     }
 
     /// <summary>

@@ -56,8 +56,7 @@ public class MonsterData
             dataAsJson = Resources.Load<TextAsset>("data/monsters").text;
         }
 
-        MonsterData data = JsonUtility.FromJson<MonsterData>(dataAsJson);
-        instance = data;
+        instance = JsonUtility.FromJson<MonsterData>(dataAsJson);
 
     }
 

@@ -28,7 +28,7 @@ public class Pause : MonoBehaviour
         gameObject.transform.localScale = new Vector3(0, 1, 1);
         // The menu opens when not paused, or during an animation even if already paused. This
         // button only ever sets pause to true.
-        if (GameData.GetInstance().pause == false || GameData.GetInstance().animationing == true)
+        if (!GameData.GetInstance().pause || GameData.GetInstance().animationing)
         {
             GameData.GetInstance().pause = true;
             GameObject.Find("menu/pause/icon").GetComponent<SpriteRenderer>().sprite = Resources.Load("ui/pause", typeof(Sprite)) as Sprite;

@@ -14,11 +14,11 @@ public class PopulationSprite : MonoBehaviour
         // Pads to two digits, so 7 shows "07". Values of 10 and up show as they are.
         if (GameData.GetInstance().populationMax < 10)
         {
-            GameObject.Find("Canvas/up/text/population_max").GetComponent<UnityEngine.UI.Text>().text = "0" + GameData.GetInstance().populationMax;
+            GameObject.Find("Canvas/up/text/population_max").GetComponent<Text>().text = "0" + GameData.GetInstance().populationMax;
         }
         else
         {
-            GameObject.Find("Canvas/up/text/population_max").GetComponent<UnityEngine.UI.Text>().text = GameData.GetInstance().populationMax + "";
+            GameObject.Find("Canvas/up/text/population_max").GetComponent<Text>().text = GameData.GetInstance().populationMax + "";
         }
         // Population is the sum of ally levels, not the ally count. Levels 3 and 4 show "07".
         int sum = 0;
@@ -28,11 +28,11 @@ public class PopulationSprite : MonoBehaviour
         }
         if (sum < 10)
         {
-            GameObject.Find("Canvas/up/text/population").GetComponent<UnityEngine.UI.Text>().text = "0" + sum;
+            GameObject.Find("Canvas/up/text/population").GetComponent<Text>().text = "0" + sum;
         }
         else
         {
-            GameObject.Find("Canvas/up/text/population").GetComponent<UnityEngine.UI.Text>().text = sum + "";
+            GameObject.Find("Canvas/up/text/population").GetComponent<Text>().text = sum + "";
         }
 
     }

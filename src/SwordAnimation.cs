@@ -42,8 +42,7 @@ public class SwordAnimation: MonoBehaviour{
 	//============================================================
 	private void Update(){
 		int sum = 0;
-		int i = 1;
-		for(i=1 ; i<lag.Length ; i++){
+		for(int i=1 ; i<lag.Length ; i++){
 			if(timer>=sum){
 				gameObject.GetComponent<SpriteRenderer>().sprite = pic[i];
 			}

@@ -16,13 +16,11 @@ public class SwordsControllor : MonoBehaviour {
 
 	}
 	void Update () {
-		var selfObj = gameObject;
-
 		// The icon is fully visible only while resource 1 is selected.
 		if(GameData.GetInstance().selectedResourse != 1){
-			selfObj.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,0);
+			gameObject.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,0);
 		}else{
-			selfObj.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,1);
+			gameObject.GetComponent<SpriteRenderer>().color = new Vector4(1,1,1,1);
 		}
 
 		// The cast truncates, so 2.7 swords show as 2.

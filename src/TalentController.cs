@@ -940,7 +940,6 @@ public class TalentController : MonoBehaviour
 	/// damage passes through unchanged and nothing else runs.
 	/// </summary>
 	public static int DefenseCorrection(Creature creature, Creature target, int dmg) {
-		Creature owner = creature;
 
 		foreach (Creature ally in creature.GetContactAllys()) {
 			if (ally != target && ally.hp < target.hp) {
@@ -975,7 +974,6 @@ public class TalentController : MonoBehaviour
 	/// With no contact allies the damage is returned untouched.
 	/// </summary>
 	public static int StrikeCorrection(Creature creature, Creature target, int dmg) {
-		Creature owner = creature;
 
 		List<Creature> allys = target.GetContactAllys ();
 
@@ -1101,7 +1099,6 @@ public class TalentController : MonoBehaviour
 	/// share from each slot, so two slots hit twice.
 	/// </summary>
 	public static void SputteringCorrection(Creature creature, Creature target, int dmg) {
-		Creature owner = creature;
 
 		List<Creature> allys = target.GetContactAllys ();
 
@@ -1844,7 +1841,7 @@ public class TalentController : MonoBehaviour
 	/// one.
 	/// </summary>
 	public static int BossSkill2_1(Creature creature) {
-		float result = 0;
+		int result = 0;
 		int rnd = Random.Range(0, 100);
 		if (rnd < 33) {
 			if (creature.talent1.talent == TalentType.BossSkill2_1) {
@@ -1863,7 +1860,7 @@ public class TalentController : MonoBehaviour
 				creature.defdowntime = (int)(60f * creature.talent3.parameter1 [creature.talent3.level - 1]);
 			}
 		}
-		return (int)result;
+		return result;
 	}
 
 	public static int BossSkill2_2(Creature creature) {

@@ -44,8 +44,7 @@ public class TalentData
             dataAsJson = Resources.Load<TextAsset>("data/talents").text;
         }
 
-        TalentData data = JsonUtility.FromJson<TalentData>(dataAsJson);
-        instance = data;
+        instance = JsonUtility.FromJson<TalentData>(dataAsJson);
     }
 
 }
