@@ -1,5 +1,4 @@
 using System;
-using SerializeField = UnityEngine.SerializeField;
 [Serializable]
 public class Line {
 	public string line;

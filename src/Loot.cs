@@ -1,5 +1,4 @@
 using System;
-using static UnityEngine.Random;
 /// <summary>
 /// Serializable lets Unity store the public fields in serialized data.
 /// </summary>

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static UnityEngine.Mathf;
-using Random = UnityEngine.Random;
-using Range = UnityEngine.RangeAttribute;
 
 [Serializable]
 public class MapEvent {
