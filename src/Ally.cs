@@ -28,7 +28,7 @@ public class Ally: Creature {
 	/// paired breaks stop at the first contact, so each monster is added only once.
 	/// </summary>
 	private List<Monster> SearchContactMonster () {
-		List<Monster> monster = new List<Monster>();
+		List<Monster> monsters = new List<Monster>();
 		MonsterController monsterController = MonsterController.GetInstance();
 		foreach (var mon in monsterController.monsterList) {
 			bool contact = false;
@@ -36,7 +36,7 @@ public class Ally: Creature {
 				foreach (var pos2 in capacity) {
 					if (GameData.Contact(position + pos2.Pos(), mon.position + pos.Pos())) {
 						contact = true;
-						monster.Add(mon);
+						monsters.Add(mon);
 						break;
 					}
 				}
@@ -44,7 +44,7 @@ public class Ally: Creature {
 					break;
 			}
 		}
-		return monster;
+		return monsters;
 	}
 
 	/// <summary>
@@ -95,11 +95,11 @@ public class Ally: Creature {
 	}
 
 	public void FoodAnimation (Capacity pos) {
-		GameObject boOb = GameObject.Find("Canvas/legion/" + id + "/" + pos.id);
+		GameObject cellObject = GameObject.Find("Canvas/legion/" + id + "/" + pos.id);
 		GameObject gameObject = new GameObject("animation");
 		gameObject.AddComponent<SpriteRenderer>();
 		gameObject.AddComponent<FoodAnimation>();
-		gameObject.transform.parent = boOb.transform;
+		gameObject.transform.parent = cellObject.transform;
 		gameObject.transform.localPosition = new Vector3(4, -4, -4);
 	}
 
@@ -125,11 +125,11 @@ public class Ally: Creature {
 	}
 
 	public void SwordAnimation (Capacity pos) {
-		GameObject boOb = GameObject.Find("Canvas/legion/" + id + "/" + pos.id);
+		GameObject cellObject = GameObject.Find("Canvas/legion/" + id + "/" + pos.id);
 		GameObject gameObject = new GameObject("animation");
 		gameObject.AddComponent<SpriteRenderer>();
 		gameObject.AddComponent<SwordAnimation>();
-		gameObject.transform.parent = boOb.transform;
+		gameObject.transform.parent = cellObject.transform;
 		gameObject.transform.localPosition = new Vector3(4, -4, -4);
 	}
 
@@ -346,20 +346,20 @@ public class Ally: Creature {
 	}
 
 	public void GetCoin() {
-		bool tmp1 = false, tmp2 = false;
+		bool reachesWorship = false, reachesLoyal = false;
 		// The crossing flags must be computed before attitude changes, because they compare the
 		// old value. A worship message takes precedence over a loyal one.
 		if (attitude < monsterDatum.worship && attitude + monsterDatum.coinLust >= monsterDatum.worship)
-			tmp1 = true;
+			reachesWorship = true;
 		if (attitude < monsterDatum.loyal && attitude + monsterDatum.coinLust >= monsterDatum.loyal)
-			tmp2 = true;
+			reachesLoyal = true;
 		attitude += monsterDatum.coinLust;
 		// Spends one coin.
 		CoinsControllor.CoinUp(-1f);
 
-		if (tmp1) {
+		if (reachesWorship) {
 			MessageSprite.instance.New(monsterDatum.id, Localization.Get("name_monster_" + monsterDatum.id), Localization.Get("worship_monster_" + monsterDatum.id), true, 240);
-		} else if (tmp2) {
+		} else if (reachesLoyal) {
 			MessageSprite.instance.New(monsterDatum.id, Localization.Get("name_monster_" + monsterDatum.id), Localization.Get("loyal_monster_" + monsterDatum.id), true, 240);
 		} else {
 			MessageSprite.instance.New(monsterDatum.id, Localization.Get("name_monster_" + monsterDatum.id), Localization.Get("coin_monster_" + monsterDatum.id), true, 240);
@@ -367,18 +367,18 @@ public class Ally: Creature {
 	}
 
 	public void GetHeart() {
-		bool tmp1 = false, tmp2 = false;
+		bool reachesWorship = false, reachesLoyal = false;
 		if (attitude < monsterDatum.worship && attitude + monsterDatum.heartLust >= monsterDatum.worship)
-			tmp1 = true;
+			reachesWorship = true;
 		if (attitude < monsterDatum.loyal && attitude + monsterDatum.heartLust >= monsterDatum.loyal)
-			tmp2 = true;
+			reachesLoyal = true;
 		attitude += monsterDatum.heartLust;
 		// Spends one heart.
 		HeartsControllor.HeartUp(-1f);
 
-		if (tmp1) {
+		if (reachesWorship) {
 			MessageSprite.instance.New(monsterDatum.id, Localization.Get("name_monster_" + monsterDatum.id), Localization.Get("worship_monster_" + monsterDatum.id), true, 240);
-		} else if (tmp2) {
+		} else if (reachesLoyal) {
 			MessageSprite.instance.New(monsterDatum.id, Localization.Get("name_monster_" + monsterDatum.id), Localization.Get("loyal_monster_" + monsterDatum.id), true, 240);
 		} else {
 			MessageSprite.instance.New(monsterDatum.id, Localization.Get("name_monster_" + monsterDatum.id), Localization.Get("heart_monster_" + monsterDatum.id), true, 240);

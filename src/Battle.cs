@@ -273,18 +273,18 @@ public class Battle : MonoBehaviour
 
         // A side moves only when none of its members is in contact with an enemy; each side is
         // checked on its own.
-        bool yourTurn = true;
-        bool theirsTurn = true;
+        bool alliesCanMove = true;
+        bool monstersCanMove = true;
 
         for (int i = 0; i < GameData.GetInstance().allies.Count; i++)
         {
             Ally ally = GameData.GetInstance().allies[i];
             if (ally.GetContactEnemys().Count != 0)
             {
-                yourTurn = false;
+                alliesCanMove = false;
             }
         }
-        if (yourTurn)
+        if (alliesCanMove)
             AllyMove();
 
         for (int i = 0; i < Battle.GetInstance().monsters.Count; i++)
@@ -292,10 +292,10 @@ public class Battle : MonoBehaviour
             Monster monster = Battle.GetInstance().monsters[i];
             if (monster.GetContactEnemys().Count != 0)
             {
-                theirsTurn = false;
+                monstersCanMove = false;
             }
         }
-        if (theirsTurn)
+        if (monstersCanMove)
             MonstersMove();
         
     }
@@ -327,7 +327,7 @@ public class Battle : MonoBehaviour
                 GameObject.Find("Canvas/boss").GetComponent<BossAnimation>().StartAnimation(MonsterController.GetInstance().AddBoss(GameData.GetInstance().level));
             }
         }
-        Ally reveille = null;
+        Ally leavingAlly = null;
         foreach (Ally ally in GameData.GetInstance().allies)
         {
             ally.atkdowntime = 0;
@@ -352,15 +352,15 @@ public class Battle : MonoBehaviour
             // keep the earlier ally, and only one message is shown.
             if (ally.attitude < 0)
             {
-                if (reveille == null || ally.monsterDatum.level > reveille.monsterDatum.level)
+                if (leavingAlly == null || ally.monsterDatum.level > leavingAlly.monsterDatum.level)
                 {
-                    reveille = ally;
+                    leavingAlly = ally;
                 }
             }
         }
-        if (reveille != null)
+        if (leavingAlly != null)
         {
-            MessageSprite.instance.New(reveille.monsterDatum.id, Localization.Get("name_monster_" + reveille.monsterDatum.id), Localization.Get("leave_monster_" + reveille.monsterDatum.id), true, 3 * 60);
+            MessageSprite.instance.New(leavingAlly.monsterDatum.id, Localization.Get("name_monster_" + leavingAlly.monsterDatum.id), Localization.Get("leave_monster_" + leavingAlly.monsterDatum.id), true, 3 * 60);
         }
     }
 
@@ -485,32 +485,32 @@ public class Battle : MonoBehaviour
         // 方向和距离
         // 方向与距离
         {
-            Orientation moveLimit = Orientation.None;
+            Orientation moveDirection = Orientation.None;
             // 方向和距离
             {
                 Vector2Int dis = Battle.GetInstance().monsters[0].position - GameData.GetInstance().PlayerPosition();
                 if (dis.x > 0)
                 {
                     dis = new Vector2Int(-1, 0);
-                    moveLimit = Orientation.Left;
+                    moveDirection = Orientation.Left;
                 }
                 else if (dis.x < 0)
                 {
                     dis = new Vector2Int(1, 0);
-                    moveLimit = Orientation.Right;
+                    moveDirection = Orientation.Right;
                 }
                 else if (dis.y < 0)
                 {
                     dis = new Vector2Int(0, 1);
-                    moveLimit = Orientation.Down;
+                    moveDirection = Orientation.Down;
                 }
                 else if (dis.y > 0)
                 {
                     dis = new Vector2Int(0, -1);
-                    moveLimit = Orientation.Up;
+                    moveDirection = Orientation.Up;
                 }
                 // LegionCanMove decides for the whole group using the first monster's legion.
-                if(MonsterController.GetInstance().LegionCanMove(Battle.GetInstance().monsters, Battle.GetInstance().monsters[0].legion, moveLimit))
+                if(MonsterController.GetInstance().LegionCanMove(Battle.GetInstance().monsters, Battle.GetInstance().monsters[0].legion, moveDirection))
                 {
                     foreach (Monster monster in Battle.GetInstance().monsters)
                     {

@@ -13,8 +13,8 @@ public class CameraSprite : MonoBehaviour
         float screenWidth =  Screen.width;
         float screenHeight =  Screen.height;
         float ratio = screenWidth / screenHeight;
-        float defalutRatio = 1920f / 1080;
-        if (ratio < defalutRatio)
+        float defaultRatio = 1920f / 1080;
+        if (ratio < defaultRatio)
         {
             // rate is the screen's pixel count over 1920×1080: at 1280×1024 it is about 0.63,
             // giving a size of about 341.

@@ -59,44 +59,44 @@ public class CoinsControllor : MonoBehaviour
         }
         if(num > 0)
         {
-            GameObject FB = GameObject.Find("Canvas/down/add");
-            GameObject S = new GameObject("temp");
-            Vector3 v = new Vector3(1105, -46, -10);
-            S.transform.parent = FB.transform;
-            S.transform.localPosition = v;
-            S.AddComponent<HpSprite>();
-            S.AddComponent<SpriteRenderer>();
-            S.GetComponent<SpriteRenderer>().sprite = up;
-            GameObject T = new GameObject("number");
-            T.transform.parent = S.transform;
-            T.AddComponent<Text>();
-            T.GetComponent<Text>().text = "+" + num;
-            T.GetComponent<Text>().font = GameData.font;
-            T.GetComponent<Text>().color = new Color(0,0,0);
-            T.GetComponent<Text>().fontSize = 20;
-            T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-            T.transform.localPosition = new Vector3(0,0,0);
+            GameObject add = GameObject.Find("Canvas/down/add");
+            GameObject temp = new GameObject("temp");
+            Vector3 position = new Vector3(1105, -46, -10);
+            temp.transform.parent = add.transform;
+            temp.transform.localPosition = position;
+            temp.AddComponent<HpSprite>();
+            temp.AddComponent<SpriteRenderer>();
+            temp.GetComponent<SpriteRenderer>().sprite = up;
+            GameObject numberText = new GameObject("number");
+            numberText.transform.parent = temp.transform;
+            numberText.AddComponent<Text>();
+            numberText.GetComponent<Text>().text = "+" + num;
+            numberText.GetComponent<Text>().font = GameData.font;
+            numberText.GetComponent<Text>().color = new Color(0,0,0);
+            numberText.GetComponent<Text>().fontSize = 20;
+            numberText.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+            numberText.transform.localPosition = new Vector3(0,0,0);
         }
         if(num < 0)
         {
-            GameObject FB = GameObject.Find("Canvas/down/add");
-            GameObject S = new GameObject("temp");
-            Vector3 v = new Vector3(1105, -46, -10);
-            S.transform.parent = FB.transform;
-            S.transform.localPosition = v;
-            S.AddComponent<HpSprite>();
-            S.AddComponent<SpriteRenderer>();
-            S.GetComponent<SpriteRenderer>().sprite = down;
-            GameObject T = new GameObject("number");
-            T.transform.parent = S.transform;
-            T.AddComponent<Text>();
+            GameObject add = GameObject.Find("Canvas/down/add");
+            GameObject temp = new GameObject("temp");
+            Vector3 position = new Vector3(1105, -46, -10);
+            temp.transform.parent = add.transform;
+            temp.transform.localPosition = position;
+            temp.AddComponent<HpSprite>();
+            temp.AddComponent<SpriteRenderer>();
+            temp.GetComponent<SpriteRenderer>().sprite = down;
+            GameObject numberText = new GameObject("number");
+            numberText.transform.parent = temp.transform;
+            numberText.AddComponent<Text>();
             // A negative num already prints its own minus sign.
-            T.GetComponent<Text>().text = "" + num;
-            T.GetComponent<Text>().font = GameData.font;
-            T.GetComponent<Text>().color = new Color(0,0,0);
-            T.GetComponent<Text>().fontSize = 20;
-            T.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
-            T.transform.localPosition = new Vector3(0,0,0);
+            numberText.GetComponent<Text>().text = "" + num;
+            numberText.GetComponent<Text>().font = GameData.font;
+            numberText.GetComponent<Text>().color = new Color(0,0,0);
+            numberText.GetComponent<Text>().fontSize = 20;
+            numberText.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+            numberText.transform.localPosition = new Vector3(0,0,0);
         }
     }
 }

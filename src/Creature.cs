@@ -184,8 +184,8 @@ public class Creature {
                 rate = 50;
             }
             foreach (Vector2Int pos in this.monsterDatum.capacity) {
-                int wk = Random.Range (0, 100);
-                if (wk < rate) {
+                int roll = Random.Range (0, 100);
+                if (roll < rate) {
                     rnd = Random.Range (0, 2);
                     if (rnd == 0) {
                         this.capacity.Add (new Capacity (pos, this.skill1));
@@ -243,7 +243,7 @@ public class Creature {
         healLimit = 1;
         attitude = monsterDatum.attitude;
 
-        var t = new List<string>();
+        var talentList = new List<string>();
         if (monsterDatum.talent != null) {
             if (!monsterDatum.boss) {
                 // With custom talents, a level is applied only to slots whose name is not empty.
@@ -262,25 +262,25 @@ public class Creature {
                     }
 
                 } else {
-                    foreach (var i in monsterDatum.talent) {
-                        t.Add(i);
+                    foreach (var talent in monsterDatum.talent) {
+                        talentList.Add(talent);
                     }
-                    if (t.Count > 0) {
-                        this.talent1 = TalentController.Get(t[0]);
-                        t.RemoveAt(0);
+                    if (talentList.Count > 0) {
+                        this.talent1 = TalentController.Get(talentList[0]);
+                        talentList.RemoveAt(0);
                     } else {
                         this.talent1 = TalentController.Get(string.Empty);
                     }
-                    if (t.Count > 0) {
-                        int rnd = Random.Range(0, t.Count);
-                        this.talent2 = TalentController.Get(t[rnd]);
-                        t.RemoveAt(rnd);
+                    if (talentList.Count > 0) {
+                        int rnd = Random.Range(0, talentList.Count);
+                        this.talent2 = TalentController.Get(talentList[rnd]);
+                        talentList.RemoveAt(rnd);
                     } else {
                         this.talent2 = TalentController.Get(string.Empty);
                     }
-                    if (t.Count > 0) {
-                        int rnd = Random.Range(0, t.Count);
-                        this.talent3 = TalentController.Get(t[rnd]);
+                    if (talentList.Count > 0) {
+                        int rnd = Random.Range(0, talentList.Count);
+                        this.talent3 = TalentController.Get(talentList[rnd]);
                     } else {
                         this.talent3 = TalentController.Get(string.Empty);
                     }
@@ -341,8 +341,8 @@ public class Creature {
                 rate = 50;
             }
             foreach (var capa in monsterDatum.capacity) {
-                int wk = Random.Range(0, 100);
-                if (wk < rate) {
+                int roll = Random.Range(0, 100);
+                if (roll < rate) {
                     rnd = Random.Range(0, 2);
                     if (rnd == 0) {
                         capacity.Add(new Capacity(capa, skill1));
@@ -446,10 +446,9 @@ public class Creature {
             capacity[i].id = i.ToString ();
             GameObject child = new GameObject (i.ToString ());
             child.AddComponent<SpriteRenderer> ();
-            SpriteRenderer sprite = child.GetComponent<SpriteRenderer> ();
-            Sprite shape = Resources.Load ("chars/w", typeof (Sprite)) as Sprite;
-            sprite.sprite = shape;
-            sprite.color = bgColor;
+            SpriteRenderer cellRenderer = child.GetComponent<SpriteRenderer> ();
+            cellRenderer.sprite = Resources.Load ("chars/w", typeof (Sprite)) as Sprite;
+            cellRenderer.color = bgColor;
             child.transform.parent = me.transform;
             // Cells are laid out 96 units apart horizontally and 90 units downward per row. The
             // outline texture below uses the same grid.
@@ -457,10 +456,10 @@ public class Creature {
 
             // skill
             for (int j = 0; j < 4; j++) {
-                GameObject era = new GameObject (j.ToString ());
-                era.transform.parent = child.transform;
-                era.AddComponent<SpriteRenderer> ();
-                era.AddComponent<SkillBlink> ();
+                GameObject icon = new GameObject (j.ToString ());
+                icon.transform.parent = child.transform;
+                icon.AddComponent<SpriteRenderer> ();
+                icon.AddComponent<SkillBlink> ();
 
                 GameObject chain = new GameObject ("chain" + j.ToString ());
                 chain.transform.parent = child.transform;
@@ -503,45 +502,43 @@ public class Creature {
 
                 switch (j) {
                     case 0:
-                        era.transform.localPosition = new Vector3 (30, -65, -6);
+                        icon.transform.localPosition = new Vector3 (30, -65, -6);
                         break;
                     case 1:
-                        era.transform.localPosition = new Vector3 (70, -65, -6);
+                        icon.transform.localPosition = new Vector3 (70, -65, -6);
                         break;
                     case 2:
-                        era.transform.localPosition = new Vector3 (70, -30, -6);
+                        icon.transform.localPosition = new Vector3 (70, -30, -6);
                         break;
                     case 3:
-                        era.transform.localPosition = new Vector3 (30, -30, -6);
+                        icon.transform.localPosition = new Vector3 (30, -30, -6);
                         break;
                 }
                 if (capacity[i].skill != Skill.None) {
-                    era.GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("skill_icon/" + capacity[i].skill.ToString ());
+                    icon.GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("skill_icon/" + capacity[i].skill.ToString ());
                     // Icon slots at or past the cell's skill level are hidden by zero x-scale.
                     // Example: level 2 shows slots 0 and 1.
                     if (j >= capacity[i].skillLevel) {
-                        era.transform.localScale = new Vector3 (0, 1, 1);
+                        icon.transform.localScale = new Vector3 (0, 1, 1);
                     }
                 }
             }
 
-            GameObject sl;
+            GameObject link = new GameObject ("link_h");
+            link.transform.parent = child.transform;
+            link.AddComponent<SpriteRenderer> ();
+            link.AddComponent<SkillBlink> ();
+            link.transform.localScale = new Vector3 (1, 1, 1);
+            link.GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("skill_icon/horizon_l");
+            link.transform.localPosition = new Vector3 (80, -61, -5);
 
-            sl = new GameObject ("link_h");
-            sl.transform.parent = child.transform;
-            sl.AddComponent<SpriteRenderer> ();
-            sl.AddComponent<SkillBlink> ();
-            sl.transform.localScale = new Vector3 (1, 1, 1);
-            sl.GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("skill_icon/horizon_l");
-            sl.transform.localPosition = new Vector3 (80, -61, -5);
-
-            sl = new GameObject ("link_v");
-            sl.transform.parent = child.transform;
-            sl.AddComponent<SpriteRenderer> ();
-            sl.AddComponent<SkillBlink> ();
-            sl.transform.localScale = new Vector3 (1, 1, 1);
-            sl.GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("skill_icon/vertical_l");
-            sl.transform.localPosition = new Vector3 (28, -106, -5);
+            link = new GameObject ("link_v");
+            link.transform.parent = child.transform;
+            link.AddComponent<SpriteRenderer> ();
+            link.AddComponent<SkillBlink> ();
+            link.transform.localScale = new Vector3 (1, 1, 1);
+            link.GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("skill_icon/vertical_l");
+            link.transform.localPosition = new Vector3 (28, -106, -5);
         }
 
         // reflect
@@ -559,33 +556,33 @@ public class Creature {
             int bottomx = -1;
             int bottomx2 = -1;
             foreach (var capa in capacity) {
-                bool n = true;
-                bool ue = true;
-                bool b = true;
-                bool d = true;
+                bool openTop = true;
+                bool openBottom = true;
+                bool openLeft = true;
+                bool openRight = true;
                 foreach (var capa2 in capacity) {
                     // A neighbour check is done for each side. The flags stay true where the side
                     // has no cell, and an edge is drawn on those sides.
                     if (capa2.Pos ().x == capa.Pos ().x && capa2.Pos ().y == capa.Pos ().y - 1) {
-                        n = false;
+                        openTop = false;
                     }
                     if (capa2.Pos ().x == capa.Pos ().x && capa2.Pos ().y == capa.Pos ().y + 1) {
-                        ue = false;
+                        openBottom = false;
                     }
                     if (capa2.Pos ().x == capa.Pos ().x - 1 && capa2.Pos ().y == capa.Pos ().y) {
-                        b = false;
+                        openLeft = false;
                     }
                     if (capa2.Pos ().x == capa.Pos ().x + 1 && capa2.Pos ().y == capa.Pos ().y) {
-                        d = false;
+                        openRight = false;
                     }
                 }
-                if (n) {
+                if (openTop) {
                     for (int i = capa.Pos ().x * 96; i < (capa.Pos ().x + 1) * 96 + 4; i++) {
                         for (int j = capa.Pos ().y * 90; j < capa.Pos ().y * 90 + 4; j++) {
                             myTexture.SetPixel (i, j, new Color (0, 0, 0, 255));
                         }
                     }
-                    if (b) {
+                    if (openLeft) {
                         if (capa.Pos ().y == 0) {
                             // For the top row, topx keeps the rightmost cell that is open above
                             // and on the left. It stays -1 when no such cell exists, which puts
@@ -600,7 +597,7 @@ public class Creature {
                             }
                         }
                     }
-                    if (d) {
+                    if (openRight) {
                         if (capa.Pos ().y == 0) {
                             if (topx2 == -1 || topx2 > capa.Pos ().x) {
                                 topx2 = capa.Pos ().x;
@@ -613,7 +610,7 @@ public class Creature {
                         }
                     }
                 }
-                if (ue) {
+                if (openBottom) {
                     // A shadow is placed under every cell that has no cell below it.
                     GameObject shadow = new GameObject ("shadow");
                     shadow.AddComponent<SpriteRenderer> ();
@@ -625,7 +622,7 @@ public class Creature {
                             myTexture.SetPixel (i, j, new Color (0, 0, 0, 255));
                         }
                     }
-                    if (b) {
+                    if (openLeft) {
                         if (capa.Pos ().y == maxY) {
                             // For the bottom row, bottomx and bottomx2 keep the rightmost cell
                             // open below on the left and on the right. The health bar spans
@@ -640,7 +637,7 @@ public class Creature {
                             }
                         }
                     }
-                    if (d) {
+                    if (openRight) {
                         if (capa.Pos ().y == maxY) {
                             if (bottomx2 == -1 || bottomx2 < capa.Pos ().x) {
                                 bottomx2 = capa.Pos ().x;
@@ -653,14 +650,14 @@ public class Creature {
                         }
                     }
                 }
-                if (b) {
+                if (openLeft) {
                     for (int i = capa.Pos ().x * 96; i < (capa.Pos ().x) * 96 + 4; i++) {
                         for (int j = capa.Pos ().y * 90; j < (capa.Pos ().y + 1) * 90; j++) {
                             myTexture.SetPixel (i, j, new Color (0, 0, 0, 255));
                         }
                     }
                 }
-                if (d) {
+                if (openRight) {
                     for (int i = capa.Pos ().x * 96 + 96; i < (capa.Pos ().x) * 96 + 100; i++) {
                         for (int j = capa.Pos ().y * 90; j < (capa.Pos ().y + 1) * 90 + 4; j++) {
                             myTexture.SetPixel (i, j, new Color (0, 0, 0, 255));
@@ -731,14 +728,14 @@ public class Creature {
             lvUp.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1);
             lvUp.GetComponent<SpriteRenderer> ().sprite = Resources.Load ("icons/levelup", typeof (Sprite)) as Sprite;
 
-            GameObject attitude = new GameObject ("attitude");
-            attitude.transform.parent = me.transform;
-            attitude.AddComponent<SpriteRenderer> ();
-            attitude.transform.localPosition = new Vector3 (topx2 * 96 + 100, 0, 0);
-            attitude.GetComponent<SpriteRenderer> ().sprite = null;
-            attitude.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1);
-            attitude.transform.localScale = new Vector3 (0, 1, 1);
-            attitude.AddComponent<SkillBlink> ();
+            GameObject attitudeIcon = new GameObject ("attitude");
+            attitudeIcon.transform.parent = me.transform;
+            attitudeIcon.AddComponent<SpriteRenderer> ();
+            attitudeIcon.transform.localPosition = new Vector3 (topx2 * 96 + 100, 0, 0);
+            attitudeIcon.GetComponent<SpriteRenderer> ().sprite = null;
+            attitudeIcon.GetComponent<SpriteRenderer> ().color = new Color (1f, 1f, 1f, 1);
+            attitudeIcon.transform.localScale = new Vector3 (0, 1, 1);
+            attitudeIcon.AddComponent<SkillBlink> ();
 
             me.transform.localScale = new Vector3 (1, 1, 1);
         }
@@ -1033,8 +1030,8 @@ public class Creature {
     public int GetMySkill (Creature.Skill skill) {
         int total = 0;
 
-        foreach (var s in capacity) {
-            if (s.skill == skill) {
+        foreach (var cell in capacity) {
+            if (cell.skill == skill) {
                 total += level;
             }
         }
@@ -1378,8 +1375,8 @@ public class Creature {
             } else {
                 if (ally) {
                     //味方キャラ
-                    int wk = Random.Range(0, 3);
-                    switch (wk) {
+                    int hitSound = Random.Range(0, 3);
+                    switch (hitSound) {
                         case 0:
                             GameData.GetInstance().PlaySound(SoundController.GetInstance().audio_my_hit0);
                             break;
@@ -1392,8 +1389,8 @@ public class Creature {
                     }
                 } else {
                     //敵キャラ
-                    int wk = Random.Range(0, 3);
-                    switch (wk) {
+                    int hitSound = Random.Range(0, 3);
+                    switch (hitSound) {
                         case 0:
                             GameData.GetInstance().PlaySound(SoundController.GetInstance().audio_enemy_hit0);
                             break;
@@ -1426,16 +1423,16 @@ public class Creature {
             // 攻撃エフェクト
             enemy.StrikeAnimation(this);
 
-            List<Creature> me = GetContactAllys();
+            List<Creature> contactAllies = GetContactAllys();
 
             // Rabid gaze redirects the hit to a random creature touching this one. The return
             // skips the damage and every later effect for this hit. GetContactAllys can include
             // this creature itself when its own cells touch each other.
             foreach (Creature mon in enemy.GetAllys()) {
                 if (TalentController.RabidGaze(mon)) {
-                    if (me.Count > 0) {
-                        int rnd = Random.Range(0, me.Count);
-                        this.Hit(me[rnd]);
+                    if (contactAllies.Count > 0) {
+                        int rnd = Random.Range(0, contactAllies.Count);
+                        this.Hit(contactAllies[rnd]);
                         return;
                     }
                 }
@@ -1495,12 +1492,12 @@ public class Creature {
             this.RestoreHealth();
             this.Swept();
 
-            int retetiate = 0;
+            int retaliation = 0;
             // Retaliation is a percentage of the attacker's own attack. Example: atk 60 and a
             // return of 25 gives 15. A result of 0 returns at once, because Damage ignores zero.
-            retetiate += this.GetAtk() * TalentController.RetaliateCorrection(enemy) / 100;
+            retaliation += this.GetAtk() * TalentController.RetaliateCorrection(enemy) / 100;
 
-            this.Damage(retetiate, false, 0);
+            this.Damage(retaliation, false, 0);
         }
     }
 
@@ -1635,13 +1632,13 @@ public class Creature {
         } else {
             // A non-ally is cast to Monster, so every non-ally creature has to be a Monster.
             // Legion -1 means it fights alone, and the list then holds only itself.
-            Monster wk = (Monster) this;
-            if (wk.legion == -1) {
-                alls.Add (wk);
+            Monster self = (Monster) this;
+            if (self.legion == -1) {
+                alls.Add (self);
                 return alls;
             }
             foreach (Monster mon in MonsterController.GetInstance ().monsterList) {
-                if (mon.legion != -1 && mon.legion == wk.legion) {
+                if (mon.legion != -1 && mon.legion == self.legion) {
                     alls.Add (mon);
                 }
             }
@@ -1651,20 +1648,20 @@ public class Creature {
     }
 
     public List<Creature> GetEnemys () {
-        List<Creature> enemes = new List<Creature> ();
+        List<Creature> enemies = new List<Creature> ();
         // Outside battle there are no enemies, so flat cuts that depend on enemies do nothing.
         if (Battle.GetInstance ().battle) {
             if (!ally) {
                 foreach (Ally mon in GameData.GetInstance ().allies) {
-                    enemes.Add (mon);
+                    enemies.Add (mon);
                 }
             } else {
                 foreach (Monster mon in Battle.GetInstance ().monsters) {
-                    enemes.Add (mon);
+                    enemies.Add (mon);
                 }
             }
         }
-        return enemes;
+        return enemies;
     }
 
     public List<Creature> GetContactEnemys () {
@@ -1837,24 +1834,24 @@ public class Creature {
     }
 
     public void ExpUp (Creature enemy, bool kill) {
-        float divide = 1.0f + TalentController.ExpupCorrection(this);
+        float multiplier = 1.0f + TalentController.ExpupCorrection(this);
         if (kill) {
-            divide *= 0.5f;
+            multiplier *= 0.5f;
         }
         // Base experience depends on the enemy's species level L and creature level n: 20L(2L-1) +
         // 5Ln. Example: L 2, n 3 gives 120 + 30 = 150. A kill with no talent bonus halves this to
         // 75. With 12 party cells, attenuation leaves 60.
-        int value = ExpAttenuation(divide * (20 * enemy.monsterDatum.level * (2 * enemy.monsterDatum.level - 1) + 5 * enemy.monsterDatum.level * enemy.level));
+        int value = ExpAttenuation(multiplier * (20 * enemy.monsterDatum.level * (2 * enemy.monsterDatum.level - 1) + 5 * enemy.monsterDatum.level * enemy.level));
         this.exp += value;
     }
 
     public void TalentRecover () {
-        int hp = 0;
+        int amount = 0;
         if (Battle.GetInstance().battle) {
-            hp += TalentController.HealCorrection(this);
+            amount += TalentController.HealCorrection(this);
         }
 
-        this.Heal (hp);
+        this.Heal (amount);
     }
 
     public void StrikeAnimation (Creature from) {
@@ -1866,8 +1863,8 @@ public class Creature {
         List<int> rotations = new List<int> ();
         // Keeps the target cells nearest to any attacker cell, with ties kept together, and picks
         // one at random. The rotation makes the effect face the side the attacker is on.
-        foreach (Capacity anther in from.capacity) {
-            Vector2Int anotherPos = from.position + anther.Pos ();
+        foreach (Capacity another in from.capacity) {
+            Vector2Int anotherPos = from.position + another.Pos ();
             foreach (Capacity my in this.capacity) {
                 Vector2Int myselfPos = this.position + my.Pos ();
                 if (length == 0 || Utils.Distance (anotherPos, myselfPos) < length) {
@@ -1991,21 +1988,21 @@ public class Creature {
         obj.GetComponent<EntanglingAnimation> ().timer = timer;
         obj.GetComponent<EntanglingAnimation> ().start = 15;
         obj.transform.parent = target.transform;
-        List<Capacity> capa = new List<Capacity> ();
+        List<Capacity> lowestCells = new List<Capacity> ();
         // Only cells in the lowest row, the largest y, are candidates for the effect.
         foreach (var c in this.capacity) {
-            if (capa.Count == 0 || c.pos.y > capa[0].pos.y) {
-                capa.Clear ();
-                capa.Add (c);
-            } else if (c.pos.y == capa[0].pos.y) {
-                capa.Add (c);
+            if (lowestCells.Count == 0 || c.pos.y > lowestCells[0].pos.y) {
+                lowestCells.Clear ();
+                lowestCells.Add (c);
+            } else if (c.pos.y == lowestCells[0].pos.y) {
+                lowestCells.Add (c);
             }
         }
-        if (capa.Count == 0) {
+        if (lowestCells.Count == 0) {
             return;
         }
-        int rnd = Random.Range (0, capa.Count);
-        obj.transform.position = target.transform.position + new Vector3 (92 * capa[rnd].pos.x, -86 * capa[rnd].pos.y, -4);
+        int rnd = Random.Range (0, lowestCells.Count);
+        obj.transform.position = target.transform.position + new Vector3 (92 * lowestCells[rnd].pos.x, -86 * lowestCells[rnd].pos.y, -4);
     }
 
     public void ColorSelect () {

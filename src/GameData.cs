@@ -236,9 +236,9 @@ public class GameData : MonoBehaviour
                 continue;
             }
             //图片放置
-            GameObject Background = GameObject.Find("Canvas/background");
+            GameObject background = GameObject.Find("Canvas/background");
             GameObject pic = new GameObject("pic");
-            pic.transform.parent = Background.transform;
+            pic.transform.parent = background.transform;
 
             pic.AddComponent<SpriteRenderer>();
             Sprite image = Resources.Load("map_bg/" + back, typeof(Sprite)) as Sprite;
@@ -338,8 +338,8 @@ public class GameData : MonoBehaviour
 
             // If Utils.DivisionTest returns any allies, only those step toward the player this
             // turn and the formation does not move.
-            List<Ally> allies = Utils.DivisionTest();
-            if (allies.Count == 0)
+            List<Ally> outsiders = Utils.DivisionTest();
+            if (outsiders.Count == 0)
             {
                 switch (orientation)
                 {
@@ -366,7 +366,7 @@ public class GameData : MonoBehaviour
             else
             {   //跟随移动
                 moveTime = this.GetMoveTime();
-                foreach(Ally ally in allies)
+                foreach(Ally ally in outsiders)
                 {
                    // Each ally steps at most one tile per turn, closing x before y; an ally that
                    // is blocked stays where it is. An offset of (3,-2) steps left first.
@@ -457,55 +457,55 @@ public class GameData : MonoBehaviour
 
         Transform ally = GameObject.Find("Canvas/legion/player").transform;
 
-        Vector2Int dev = Utils.PlayerMapPosition();
+        Vector2Int playerCell = Utils.PlayerMapPosition();
 
         //遍历所有角色
         foreach (Ally a in allies)
         {
-            Transform ac = GameObject.Find("Canvas/legion/" + a.id).transform;
+            Transform allyTransform = GameObject.Find("Canvas/legion/" + a.id).transform;
 
             // Screen lattice = the player's map position + this ally's offset from the player. An
             // ally at (5,3) with the player at (4,3) is drawn one tile right of the player.
-            Vector2Int v = dev + a.position - PlayerPosition();
+            Vector2Int cell = playerCell + a.position - PlayerPosition();
 
-            Vector3 en = Utils.LatticeToCoordinate(v);
+            Vector3 coordinate = Utils.LatticeToCoordinate(cell);
 
             if (Battle.GetInstance().battle)
             {
-                en.z = -10.0f;
+                coordinate.z = -10.0f;
             }
             else
             {
-                en.z = 0.0f;
+                coordinate.z = 0.0f;
             }
 
-            ac.localPosition = en;
+            allyTransform.localPosition = coordinate;
 
             //变动
-            Vector3 moveTransfrom = new Vector3(0, 0, 0);
+            Vector3 slideOffset = new Vector3(0, 0, 0);
 
             // Slide offset = moveTime*2/GetMoveTime tiles (96 wide, 90 tall), drawn toward the
             // side the ally came from. Move sets moveTime to half of 20, which is 10, so the
             // offset starts at 10*2/20 = 1 full tile.
             if(a.moveFrom == Orientation.Up)
             {
-                moveTransfrom.y = -(a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 90;
+                slideOffset.y = -(a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 90;
             }
             else if(a.moveFrom == Orientation.Down)
             {
-                moveTransfrom.y = (a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 90;
+                slideOffset.y = (a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 90;
             }
 
             if(a.moveFrom == Orientation.Left)
             {
-                moveTransfrom.x = -(a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 96.0f;
+                slideOffset.x = -(a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 96.0f;
             }
             else if(a.moveFrom == Orientation.Right)
             {
-                moveTransfrom.x = (a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 96.0f;
+                slideOffset.x = (a.moveTime * 2.0f / GameData.GetInstance().GetMoveTime()) * 96.0f;
             }
             
-            ac.localPosition += moveTransfrom;
+            allyTransform.localPosition += slideOffset;
 
 
         }
@@ -548,7 +548,7 @@ public class GameData : MonoBehaviour
         List<Monster> monsters = new List<Monster>();
         foreach (Monster monster in MonsterController.GetInstance().monsterList)
         {
-            bool a = false;
+            bool contact = false;
             foreach (Capacity mos in monster.capacity)
             {
                 foreach (Ally ally in this.allies)
@@ -561,15 +561,15 @@ public class GameData : MonoBehaviour
                             ==
                             monster.position + mos.Pos())
                         {
-                            a = true;
+                            contact = true;
                             monsters.Add(monster);
                             break;
                         }
                     }
-                    if (a)
+                    if (contact)
                         break;
                 }
-                if (a)
+                if (contact)
                     break;
             }
         }
@@ -622,9 +622,9 @@ public class GameData : MonoBehaviour
                     {
                         Vector2Int q = others.position + others.capacity[j].pos;
 
-                        Vector2Int z = q - p;
+                        Vector2Int offset = q - p;
 
-                        if (z.Equals(new Vector2Int(0, 1)) && ally.capacity[i].skill == others.capacity[j].skill)
+                        if (offset.Equals(new Vector2Int(0, 1)) && ally.capacity[i].skill == others.capacity[j].skill)
                         {
                             GameObject.Find("Canvas/legion/" + ally.id + "/" + i + "/link_v").transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                         }
@@ -742,11 +742,11 @@ public class GameData : MonoBehaviour
                 // battle happens on this step.
                 if(!monster.events.Equals(string.Empty))
                 {
-                    foreach (GameEvent de in EventData.GetInstance().events)
+                    foreach (GameEvent gameEvent in EventData.GetInstance().events)
                     {
-                        if (de.id.Equals(monster.events))
+                        if (gameEvent.id.Equals(monster.events))
                         {
-                            DialogController.GetInstance().StartEvent(de,monster);
+                            DialogController.GetInstance().StartEvent(gameEvent,monster);
                             return;
                         }
                     }
@@ -802,18 +802,18 @@ public class GameData : MonoBehaviour
     public void TurningAlly(Monster monster)
     {
 
-        float a = 1.0f;
+        float costFactor = 1.0f;
         foreach (Ally each in GetInstance().allies)
         {
-            float k = TalentController.ResdownCorrection(each);
-            if (k < a)
-                a = k;
+            float correction = TalentController.ResdownCorrection(each);
+            if (correction < costFactor)
+                costFactor = correction;
         }
 
-        SwordsControllor.SwordUp(-monster.RequestSword() * a);
-        HeartsControllor.HeartUp(-monster.RequestHeart() * a);
-        FoodsControllor.FoodUp(-monster.RequestFood() * a);
-        CoinsControllor.CoinUp(-monster.RequestCoin() * a);
+        SwordsControllor.SwordUp(-monster.RequestSword() * costFactor);
+        HeartsControllor.HeartUp(-monster.RequestHeart() * costFactor);
+        FoodsControllor.FoodUp(-monster.RequestFood() * costFactor);
+        CoinsControllor.CoinUp(-monster.RequestCoin() * costFactor);
 
         Ally ally = new Ally(monster.position);
         ally.monsterDatum = monster.monsterDatum;
@@ -849,9 +849,9 @@ public class GameData : MonoBehaviour
         {
             // The same GameObject is moved under legion, so its name must match ally.path.
             // Removing it from monsterList stops SearchContact and monster updates from seeing it.
-            GameObject par = GameObject.Find("Canvas/monsters/" + monster.id);
-            par.transform.parent = GameObject.Find("Canvas/legion").transform;
-            par.transform.localPosition = new Vector3(par.transform.localPosition.x, par.transform.localPosition.y, 0.0f);
+            GameObject monsterObject = GameObject.Find("Canvas/monsters/" + monster.id);
+            monsterObject.transform.parent = GameObject.Find("Canvas/legion").transform;
+            monsterObject.transform.localPosition = new Vector3(monsterObject.transform.localPosition.x, monsterObject.transform.localPosition.y, 0.0f);
 
             MonsterController.GetInstance().monsterList.Remove(monster);
 

@@ -60,20 +60,20 @@ public class HeartsControllor : MonoBehaviour
         {
             return;
         }
-        GameObject S = new GameObject("temp");
-        S.transform.parent = GameObject.Find("Canvas/down/add").transform;
-        S.transform.localPosition = new Vector3(1009, -46, -10);
-        S.AddComponent<HpSprite>();
-        S.AddComponent<SpriteRenderer>().sprite = num > 0 ? up : down;
-        GameObject T = new GameObject("number");
-        T.transform.parent = S.transform;
-        Text text = T.AddComponent<Text>();
+        GameObject temp = new GameObject("temp");
+        temp.transform.parent = GameObject.Find("Canvas/down/add").transform;
+        temp.transform.localPosition = new Vector3(1009, -46, -10);
+        temp.AddComponent<HpSprite>();
+        temp.AddComponent<SpriteRenderer>().sprite = num > 0 ? up : down;
+        GameObject numberText = new GameObject("number");
+        numberText.transform.parent = temp.transform;
+        Text text = numberText.AddComponent<Text>();
         // A negative num already prints its own minus sign.
         text.text = (num > 0 ? "+" : "") + num;
         text.font = GameData.font;
         text.color = new Color(0,0,0);
         text.fontSize = 20;
         text.alignment = TextAnchor.MiddleCenter;
-        T.transform.localPosition = new Vector3(0,0,0);
+        numberText.transform.localPosition = new Vector3(0,0,0);
     }
 }

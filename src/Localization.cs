@@ -10,18 +10,15 @@ public class Localization
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         string text = Resources.Load<TextAsset>("data/zh_cn").text;
-        string[] array = text.Split(new char[]
-        {
-            '#'
-        });
+        string[] entries = text.Split('#');
         // Index 0 is text before the first '#', never an entry.
-        for (int i = 1; i < array.Length; i++)
+        for (int i = 1; i < entries.Length; i++)
         {
-            string text2 = array[i];
+            string entry = entries[i];
             // An entry without a space gives -1 and throws.
-            int num = text2.IndexOf(' ');
-            string key = text2.Substring(0, num);
-            string value = text2.Substring(num + 1, text2.Length - (num + 1));
+            int space = entry.IndexOf(' ');
+            string key = entry.Substring(0, space);
+            string value = entry.Substring(space + 1);
             // Drops each value's last two characters, so every entry needs two trailing
             // characters.
             value = value.Substring(0, value.Length - 2);

@@ -11,16 +11,16 @@ public class Log
         File.Delete(Application.persistentDataPath + "/errortest");
     }
 
-    public static void AddLog(string infomation)
+    public static void AddLog(string information)
     {
         FileStream fileStream = File.Open(Application.persistentDataPath + "/errortest", FileMode.OpenOrCreate);
         // Moving to the end makes each write append; OpenOrCreate alone would overwrite from the
         // first byte.
         fileStream.Position = fileStream.Length;
-        infomation += " ";
-        infomation += DateTime.Now;
-        infomation += "\n";
-        byte[] bytes = Encoding.Default.GetBytes(infomation);
+        information += " ";
+        information += DateTime.Now;
+        information += "\n";
+        byte[] bytes = Encoding.Default.GetBytes(information);
         fileStream.Write(bytes, 0, bytes.Length);
         fileStream.Close();
     }

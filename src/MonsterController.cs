@@ -50,9 +50,9 @@ public class MonsterController : MonoBehaviour
         }
 
 
-        foreach (MapEvent events in GameData.GetInstance().mapData.events)
+        foreach (MapEvent mapEvent in GameData.GetInstance().mapData.events)
         {
-            NewMonster(events);
+            NewMonster(mapEvent);
         }
 
         NewLevel(0);
@@ -209,13 +209,13 @@ public class MonsterController : MonoBehaviour
     /// </summary>
     public void NewLegion(int min, int max, int level)
     {
-        int minLevel = max / 2;
-        int maxLevel = max;
+        int memberMaxLevel = max / 2;
+        int budget = max;
         List<MonsterDatum> legion = new List<MonsterDatum>();
         List<MonsterDatum> selectList = new List<MonsterDatum>();
         foreach (MonsterDatum monsterData in MonsterData.GetInstance().monsters)
         {
-            if (monsterData.level <= minLevel
+            if (monsterData.level <= memberMaxLevel
                 && !monsterData.hero && !monsterData.boss)
             {
                 selectList.Add(monsterData);
@@ -229,10 +229,10 @@ public class MonsterController : MonoBehaviour
         // The same datum can be picked twice.
         int i = Random.Range(0, selectList.Count);
         legion.Add(selectList[i]);
-        maxLevel -= selectList[i].level;
+        budget -= selectList[i].level;
         i = Random.Range(0, selectList.Count);
         legion.Add(selectList[i]);
-        maxLevel -= selectList[i].level;
+        budget -= selectList[i].level;
         // After the first two, members are added until the total level exceeds min or nothing fits
         // the remaining budget. Example: min 6, max 10, picks of 3 and 4 leave a budget of 3. A
         // pick of 2 makes the total 9, which is over 6, so the loop stops.
@@ -240,7 +240,7 @@ public class MonsterController : MonoBehaviour
         {
             for (int j = 0; j < selectList.Count; j++)
             {
-                if (selectList[j].level > maxLevel)
+                if (selectList[j].level > budget)
                 {
                     selectList.Remove(selectList[j]);
                     // Steps back after a removal so the element that shifted into slot j is not
@@ -256,9 +256,9 @@ public class MonsterController : MonoBehaviour
 
             i = Random.Range(0, selectList.Count);
             legion.Add(selectList[i]);
-            maxLevel -= selectList[i].level;
-            // max - maxLevel is the summed level of all members so far.
-            if (max - maxLevel > min)
+            budget -= selectList[i].level;
+            // max - budget is the summed level of all members so far.
+            if (max - budget > min)
             {
                 break;
             }
@@ -279,8 +279,8 @@ public class MonsterController : MonoBehaviour
                 Vector2Int newReferPos = new Vector2Int(0, 0);
                 while (ContactTest(newReferPos, legion[i], referPos, legion))
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int roll = Random.Range(0, 2);
+                    if (roll == 0)
                     {
                         newReferPos += new Vector2Int(1, 0);
                     }
@@ -543,12 +543,12 @@ public class MonsterController : MonoBehaviour
         {
             foreach (Vector2Int capacityI in list[i].capacity)
             {
-                Vector2Int toTest = capacityI + position[i];
+                Vector2Int placed = capacityI + position[i];
 
                 foreach (Vector2Int capacityJ in monster.capacity)
                 {
-                    Vector2Int known = capacityJ + pos;
-                    if (known == toTest)
+                    Vector2Int candidate = capacityJ + pos;
+                    if (candidate == placed)
                     {
                         return true;
                     }
@@ -570,7 +570,7 @@ public class MonsterController : MonoBehaviour
 
         for (int i = 0; i < monsterList.Count; i++)
         {
-            int temp = monsterList.Count;
+            int countBefore = monsterList.Count;
             // Only monsters strictly within 20 columns of the player on either side are updated.
             if (monsterList[i].position.x < GameData.GetInstance().PlayerPosition().x + 20)
             {
@@ -580,7 +580,7 @@ public class MonsterController : MonoBehaviour
 
             // If this update shrank the list, the index steps back by the number removed so the
             // following monster is not skipped.
-            i -= temp - monsterList.Count;
+            i -= countBefore - monsterList.Count;
         }
 
     }
@@ -736,8 +736,8 @@ public class Monster : Creature
         ally = false;
         // Random.Range with ints excludes the upper bound, so this is a 50/50 choice and step is 0
         // to 2.
-        int a = Random.Range(0, 2);
-        if (a == 0)
+        int roll = Random.Range(0, 2);
+        if (roll == 0)
         {
             horizon = true;
         }
@@ -765,8 +765,8 @@ public class Monster : Creature
     {
         position = pos;
         ally = false;
-        int a = Random.Range(0, 1);
-        if (a == 0)
+        int roll = Random.Range(0, 1);
+        if (roll == 0)
         {
             horizon = true;
         }
@@ -795,8 +795,8 @@ public class Monster : Creature
     {
         position = pos;
         ally = false;
-        int a = Random.Range(0, 1);
-        if (a == 0)
+        int roll = Random.Range(0, 1);
+        if (roll == 0)
         {
             horizon = true;
         }
@@ -832,8 +832,8 @@ public class Monster : Creature
             level = monsterDatum.level;
             for (int i = 0; i < (GameData.GetInstance().level + 1) * (level + 4); i++)
             {
-                int a = Random.Range(0, 3);
-                if (a == 0)
+                int slot = Random.Range(0, 3);
+                if (slot == 0)
                 {
                     if (talent1.talent != TalentType.None)
                         if (talent1.level < 12)
@@ -842,7 +842,7 @@ public class Monster : Creature
                             i += (talent1.level - 1);
                         }
                 }
-                else if (a == 1)
+                else if (slot == 1)
                 {
                     if (talent2.talent != TalentType.None)
                         if (talent2.level < 12)
@@ -985,9 +985,9 @@ public class Monster : Creature
 
     public bool ToBattle(Vector2Int pos)
     {
-        foreach (Capacity capacity in capacity)
+        foreach (Capacity cell in capacity)
         {
-            Vector2Int cap = pos + capacity.Pos();
+            Vector2Int cap = pos + cell.Pos();
             foreach (Ally ally in GameData.GetInstance().allies)
             {
                 foreach (Capacity capacity2 in ally.capacity)
@@ -1009,9 +1009,9 @@ public class Monster : Creature
     /// </summary>
     public bool CanMove(Vector2Int pos)
     {
-        foreach (Capacity capacity in capacity)
+        foreach (Capacity cell in capacity)
         {
-            Vector2Int cap = pos + capacity.Pos();
+            Vector2Int cap = pos + cell.Pos();
             if (cap.y < 0 || cap.y >= GameData.GetInstance().mapHeight || cap.x < 0 ||
                 cap.x >= GameData.GetInstance().mapLength)
             {
@@ -1092,13 +1092,13 @@ public class Monster : Creature
 
     public void RefreshJump()
     {
-        Transform monsterTransfrom = GameObject.Find("Canvas/monsters/" + id + "/content").transform;
+        Transform contentTransform = GameObject.Find("Canvas/monsters/" + id + "/content").transform;
         // During battle the content sits at its rest offset (4, -4) with no hop.
         if (Battle.GetInstance().battle)
         {
             jumpTime = 0;
-            monsterTransfrom.localPosition =
-                new Vector3(4, -4, monsterTransfrom.localPosition.z);
+            contentTransform.localPosition =
+                new Vector3(4, -4, contentTransform.localPosition.z);
             return;
         }
 
@@ -1115,8 +1115,8 @@ public class Monster : Creature
         // time it gives sin(π/2) = 1, for a peak offset of +10.
         float y = Mathf.Sin(Mathf.PI * jumpTime / GetMoveTime());
 
-        monsterTransfrom.localPosition =
-            new Vector3(4, y * 10 - 4, monsterTransfrom.localPosition.z);
+        contentTransform.localPosition =
+            new Vector3(4, y * 10 - 4, contentTransform.localPosition.z);
     }
 
     public int GetMoveTime()
@@ -1161,13 +1161,13 @@ public class Monster : Creature
     public List<Ally> EnemyInRange()
     {
         List<Ally> alliesList = new List<Ally>();
-        foreach (Capacity capacity in capacity)
+        foreach (Capacity cell in capacity)
         {
             foreach (Ally ally in GameData.GetInstance().allies)
             {
                 foreach (Capacity capacity1 in ally.capacity)
                 {
-                    if (Utils.Distance(position + capacity.Pos(), ally.position + capacity1.Pos()) <= GetRange())
+                    if (Utils.Distance(position + cell.Pos(), ally.position + capacity1.Pos()) <= GetRange())
                         if (!alliesList.Contains(ally))
                         {
                             alliesList.Add(ally);
@@ -1185,70 +1185,70 @@ public class Monster : Creature
     /// </summary>
     public Orientation FindOrientation(Ally ally)
     {
-        int fastestDistance = -1;
-        Orientation fastest = Orientation.None;
-        foreach (Capacity capacity in capacity)
+        int nearestDistance = -1;
+        Orientation nearest = Orientation.None;
+        foreach (Capacity cell in capacity)
         {
             foreach (Capacity capacityAlly in ally.capacity)
             {
-                int dis = Utils.Distance(position + capacity.Pos(), ally.position + capacityAlly.Pos());
-                if (fastestDistance == -1)
+                int dis = Utils.Distance(position + cell.Pos(), ally.position + capacityAlly.Pos());
+                if (nearestDistance == -1)
                 {
-                    fastestDistance = dis;
-                    Vector2Int len = (position + capacity.Pos()) - (ally.position + capacityAlly.Pos());
+                    nearestDistance = dis;
+                    Vector2Int len = (position + cell.Pos()) - (ally.position + capacityAlly.Pos());
                     if (len.x < 0)
                     {
-                        fastest = Orientation.Right;
+                        nearest = Orientation.Right;
                     }
                     else if (len.x > 0)
                     {
-                        fastest = Orientation.Left;
+                        nearest = Orientation.Left;
                     }
                     else if (len.y < 0)
                     {
-                        fastest = Orientation.Down;
+                        nearest = Orientation.Down;
                     }
                     else if (len.y > 0)
                     {
-                        fastest = Orientation.Up;
+                        nearest = Orientation.Up;
                     }
                     else
                     {
-                        fastest = Orientation.None;
+                        nearest = Orientation.None;
                     }
                 }
                 else
                 {
-                    if (fastestDistance > dis)
+                    if (nearestDistance > dis)
                     {
-                        fastestDistance = dis;
-                        Vector2Int len = (position + capacity.Pos()) - (ally.position + capacityAlly.Pos());
+                        nearestDistance = dis;
+                        Vector2Int len = (position + cell.Pos()) - (ally.position + capacityAlly.Pos());
                         if (len.x < 0)
                         {
-                            fastest = Orientation.Right;
+                            nearest = Orientation.Right;
                         }
                         else if (len.x > 0)
                         {
-                            fastest = Orientation.Left;
+                            nearest = Orientation.Left;
                         }
                         else if (len.y < 0)
                         {
-                            fastest = Orientation.Down;
+                            nearest = Orientation.Down;
                         }
                         else if (len.y > 0)
                         {
-                            fastest = Orientation.Up;
+                            nearest = Orientation.Up;
                         }
                         else
                         {
-                            fastest = Orientation.None;
+                            nearest = Orientation.None;
                         }
                     }
                 }
             }
         }
 
-        return fastest;
+        return nearest;
     }
 
     public void RefreshPosition()

@@ -6,17 +6,17 @@ public class ReturnSprite : MonoBehaviour
     /// These are static so UpdateWindow can reset the sprite without an instance. They stay null
     /// until some instance's Start has run.
     /// </summary>
-    private static Sprite return1;
+    private static Sprite returnUp;
     private static Sprite returnDown;
 
     public static void UpdateWindow()
     {
-        GameObject.Find("front/enlist/return").GetComponent<SpriteRenderer>().sprite = return1;
+        GameObject.Find("front/enlist/return").GetComponent<SpriteRenderer>().sprite = returnUp;
     }
     // Start is called before the first frame update
     void Start()
     {
-        return1 = Resources.Load("enlist/return", typeof(Sprite)) as Sprite;
+        returnUp = Resources.Load("enlist/return", typeof(Sprite)) as Sprite;
         returnDown = Resources.Load("enlist/return_down", typeof(Sprite)) as Sprite;
     }
 
@@ -32,14 +32,14 @@ public class ReturnSprite : MonoBehaviour
     }
     private void OnMouseUp()
     {
-        this.gameObject.GetComponent<SpriteRenderer>().sprite = return1;
+        this.gameObject.GetComponent<SpriteRenderer>().sprite = returnUp;
     }
     /// <summary>
     /// Reset on exit so dragging off while held does not leave the pressed image.
     /// </summary>
     private void OnMouseExit()
     {
-        this.gameObject.GetComponent<SpriteRenderer>().sprite = return1;
+        this.gameObject.GetComponent<SpriteRenderer>().sprite = returnUp;
     }
     private void OnMouseUpAsButton()
     {

@@ -184,195 +184,195 @@ public class TalentController : MonoBehaviour
 		TalentDatum[] talents = TalentData.GetInstance ().talents;
 		foreach (TalentDatum talent in talents) {
 			if (talent.id.Equals (id)) {
-				Talent _talent = new Talent ();
+				Talent result = new Talent ();
 
-				_talent.id = talent.id;
+				result.id = talent.id;
 				// Name and information are localized once here, so GetInfomation works on text
 				// that is already translated.
-				_talent.name = Localization.Get(talent.name);
-				_talent.information = Localization.Get(talent.information);
+				result.name = Localization.Get(talent.name);
+				result.information = Localization.Get(talent.information);
 				switch (talent.talent) {
 				case "None":
 					return null;
 				case "hpup":
-					_talent.talent = TalentType.Hpup;
+					result.talent = TalentType.Hpup;
 					break;
 				case "atkup":
-					_talent.talent = TalentType.Atkup;
+					result.talent = TalentType.Atkup;
 					break;
 				case "defup":
-					_talent.talent = TalentType.Defup;
+					result.talent = TalentType.Defup;
 					break;
 				case "spdup":
-					_talent.talent = TalentType.Spdup;
+					result.talent = TalentType.Spdup;
 					break;
 				case "lukup":
-					_talent.talent = TalentType.Lukup;
+					result.talent = TalentType.Lukup;
 					break;
 				case "wonhpup":
-					_talent.talent = TalentType.Wonhpup;
+					result.talent = TalentType.Wonhpup;
 					break;
 				case "wonatkup":
-					_talent.talent = TalentType.Wonatkup;
+					result.talent = TalentType.Wonatkup;
 					break;
 				case "wondefup":
-					_talent.talent = TalentType.Wondefup;
+					result.talent = TalentType.Wondefup;
 					break;
 				case "wonspdup":
-					_talent.talent = TalentType.Wonspdup;
+					result.talent = TalentType.Wonspdup;
 					break;
 				case "resdown":
-					_talent.talent = TalentType.Resdown;
+					result.talent = TalentType.Resdown;
 					break;
 				case "expup":
-					_talent.talent = TalentType.Expup;
+					result.talent = TalentType.Expup;
 					break;
 				case "heal":
-					_talent.talent = TalentType.Heal;
+					result.talent = TalentType.Heal;
 					break;
 				case "vampire":
-					_talent.talent = TalentType.Vampire;
+					result.talent = TalentType.Vampire;
 					break;
 				case "retaliate":
-					_talent.talent = TalentType.Retaliate;
+					result.talent = TalentType.Retaliate;
 					break;
 				case "poison":
-					_talent.talent = TalentType.Poison;
+					result.talent = TalentType.Poison;
 					break;
 				case "spddown":
-					_talent.talent = TalentType.Spddown;
+					result.talent = TalentType.Spddown;
 					break;
 				case "defdown":
-					_talent.talent = TalentType.Defdown;
+					result.talent = TalentType.Defdown;
 					break;
 				case "atkdown":
-					_talent.talent = TalentType.Atkdown;
+					result.talent = TalentType.Atkdown;
 					break;
 				case "stun":
-					_talent.talent = TalentType.Stun;
+					result.talent = TalentType.Stun;
 					break;
 				case "defense":
-					_talent.talent = TalentType.Defense;
+					result.talent = TalentType.Defense;
 					break;
 				case "strike":
-					_talent.talent = TalentType.Strike;
+					result.talent = TalentType.Strike;
 					break;
 				case "aid":
-					_talent.talent = TalentType.Aid;
+					result.talent = TalentType.Aid;
 					break;
 				case "illusion":
-					_talent.talent = TalentType.Illusion;
+					result.talent = TalentType.Illusion;
 					break;
 				case "shake":
-					_talent.talent = TalentType.Shake;
+					result.talent = TalentType.Shake;
 					break;
 				case "sputtering":
-					_talent.talent = TalentType.Sputtering;
+					result.talent = TalentType.Sputtering;
 					break;
 				case "swordup":
-					_talent.talent = TalentType.Swordup;
+					result.talent = TalentType.Swordup;
 					break;
 				case "foodup":
-					_talent.talent = TalentType.Foodup;
+					result.talent = TalentType.Foodup;
 					break;
 				case "heartup":
-					_talent.talent = TalentType.Heartup;
+					result.talent = TalentType.Heartup;
 					break;
 				case "coinup":
-					_talent.talent = TalentType.Coinup;
+					result.talent = TalentType.Coinup;
 					break;
 				case "eater":
-					_talent.talent = TalentType.Eater;
+					result.talent = TalentType.Eater;
 					break;
 				case "bloodrage":
-					_talent.talent = TalentType.Bloodrage;
+					result.talent = TalentType.Bloodrage;
 					break;
 				case "hearttosword":
-					_talent.talent = TalentType.Hearttosword;
+					result.talent = TalentType.Hearttosword;
 					break;
 				case "cointofood":
-					_talent.talent = TalentType.Cointofood;
+					result.talent = TalentType.Cointofood;
 					break;
 				case "cointosword":
-					_talent.talent = TalentType.Cointosword;
+					result.talent = TalentType.Cointosword;
 					break;
 				case "hearttofood":
-					_talent.talent = TalentType.Hearttofood;
+					result.talent = TalentType.Hearttofood;
 					break;
 				case "detonate":
-					_talent.talent = TalentType.Detonate;
+					result.talent = TalentType.Detonate;
 					break;
 				case "impregnable":
-					_talent.talent = TalentType.Impregnable;
+					result.talent = TalentType.Impregnable;
 					break;
 				case "shieldwall":
-					_talent.talent = TalentType.ShieldWall;
+					result.talent = TalentType.ShieldWall;
 					break;
 				case "armorpiercing":
-					_talent.talent = TalentType.ArmorPiercing;
+					result.talent = TalentType.ArmorPiercing;
 					break;
 				case "refraction":
-					_talent.talent = TalentType.Refraction;
+					result.talent = TalentType.Refraction;
 					break;
 				case "eagleshield":
-					_talent.talent = TalentType.EagleShield;
+					result.talent = TalentType.EagleShield;
 					break;
 				case "beheading":
-					_talent.talent = TalentType.Beheading;
+					result.talent = TalentType.Beheading;
 					break;
 				case "dragonslayer":
-					_talent.talent = TalentType.Dragonslayer;
+					result.talent = TalentType.Dragonslayer;
 					break;
 				case "pierce":
-					_talent.talent = TalentType.Pierce;
+					result.talent = TalentType.Pierce;
 					break;
 				case "breathoffire":
-					_talent.talent = TalentType.BreathOfFire;
+					result.talent = TalentType.BreathOfFire;
 					break;
 				case "rabidgaze":
-					_talent.talent = TalentType.RabidGaze;
+					result.talent = TalentType.RabidGaze;
 					break;
 				case "entangling":
-					_talent.talent = TalentType.Entangling;
+					result.talent = TalentType.Entangling;
 					break;
 				case "BossSkill1_1":
-					_talent.talent = TalentType.BossSkill1_1;
+					result.talent = TalentType.BossSkill1_1;
 					break;
 				case "BossSkill1_2":
-					_talent.talent = TalentType.BossSkill1_2;
+					result.talent = TalentType.BossSkill1_2;
 					break;
 				case "BossSkill2_1":
-					_talent.talent = TalentType.BossSkill2_1;
+					result.talent = TalentType.BossSkill2_1;
 					break;
 				case "BossSkill2_2":
-					_talent.talent = TalentType.BossSkill2_2;
+					result.talent = TalentType.BossSkill2_2;
 					break;
 				case "BossSkill3_1":
-					_talent.talent = TalentType.BossSkill3_1;
+					result.talent = TalentType.BossSkill3_1;
 					break;
 				case "BossSkill4_1":
-					_talent.talent = TalentType.BossSkill4_1;
+					result.talent = TalentType.BossSkill4_1;
 					break;
 				case "BossSkill5_1":
-					_talent.talent = TalentType.BossSkill5_1;
+					result.talent = TalentType.BossSkill5_1;
 					break;
 				case "BossSkill5_2":
-					_talent.talent = TalentType.BossSkill5_2;
+					result.talent = TalentType.BossSkill5_2;
 					break;
 				// An unrecognised type string still yields a Talent, with TalentType.None.
 				default:
-					_talent.talent = TalentType.None;
+					result.talent = TalentType.None;
 					break;
 				}
 				// The sprite is loaded by id from Resources. If no such sprite exists the as-cast
 				// leaves pic null.
-				_talent.pic = Resources.Load("talent/" + _talent.id, typeof(Sprite)) as Sprite;
-				_talent.parameter0 = talent.parameter0;
-				_talent.parameter1 = talent.parameter1;
+				result.pic = Resources.Load("talent/" + result.id, typeof(Sprite)) as Sprite;
+				result.parameter0 = talent.parameter0;
+				result.parameter1 = talent.parameter1;
 				// The counter starts at 0 so that BossSkill5_2 can fire once.
-				_talent.counter = 0;
+				result.counter = 0;
 
-				return _talent;
+				return result;
 			}
 		}
 		return new Talent();
@@ -951,19 +951,19 @@ public class TalentController : MonoBehaviour
 			// Each slot takes its cut from the damage the previous slot left. The cast applies to
 			// p0 before the multiply, and integer division truncates: dmg 100 with p0 30 moves 30
 			// and leaves 70, and a second slot of 30 then moves 21.
-			int injury_ = (int)(creature.talent1.parameter0 [creature.talent1.level - 1]) * dmg / 100;
-			dmg -= injury_;
-			creature.Damage ((int)(100 - creature.talent1.parameter1 [creature.talent1.level - 1]) * injury_ / 100, false, 0);
+			int injury = (int)(creature.talent1.parameter0 [creature.talent1.level - 1]) * dmg / 100;
+			dmg -= injury;
+			creature.Damage ((int)(100 - creature.talent1.parameter1 [creature.talent1.level - 1]) * injury / 100, false, 0);
 		}
 		if (creature.talent2.talent == TalentType.Defense) {
-			int injury_ = (int)(creature.talent2.parameter0 [creature.talent2.level - 1]) * dmg / 100;
-			dmg -= injury_;
-			creature.Damage ((int)(100 - creature.talent2.parameter1 [creature.talent2.level - 1]) * injury_ / 100, false, 0);
+			int injury = (int)(creature.talent2.parameter0 [creature.talent2.level - 1]) * dmg / 100;
+			dmg -= injury;
+			creature.Damage ((int)(100 - creature.talent2.parameter1 [creature.talent2.level - 1]) * injury / 100, false, 0);
 		}
 		if (creature.talent3.talent == TalentType.Defense) {
-			int injury_ = (int)(creature.talent3.parameter0 [creature.talent3.level - 1]) * dmg / 100;
-			dmg -= injury_;
-			creature.Damage ((int)(100 - creature.talent3.parameter1 [creature.talent3.level - 1]) * injury_ / 100, false, 0);
+			int injury = (int)(creature.talent3.parameter0 [creature.talent3.level - 1]) * dmg / 100;
+			dmg -= injury;
+			creature.Damage ((int)(100 - creature.talent3.parameter1 [creature.talent3.level - 1]) * injury / 100, false, 0);
 		}
 
 		return dmg;
@@ -1049,9 +1049,9 @@ public class TalentController : MonoBehaviour
 			value = creature.talent3.parameter0 [creature.talent3.level - 1];
 		}
 
-		int intValue = Random.Range (0, 100);
+		int rnd = Random.Range (0, 100);
 
-		return intValue < value;
+		return rnd < value;
 	}
 
 	/// <summary>
@@ -1498,35 +1498,35 @@ public class TalentController : MonoBehaviour
 	/// </summary>
 	public static void Detonate(Creature creature) {
 		if (creature.talent1.talent == TalentType.Detonate) {
-			List<Creature> enemys = creature.GetContactEnemys ();
+			List<Creature> targets = creature.GetContactEnemys ();
 			creature.DetonateAnimation ();
-			foreach (Creature c in enemys) {
+			foreach (Creature c in targets) {
 				c.TrueDamage ((int)creature.talent1.parameter0 [creature.talent1.level - 1]);
 			}
-			enemys = creature.GetContactAllys ();
-			foreach (Creature c in enemys) {
+			targets = creature.GetContactAllys ();
+			foreach (Creature c in targets) {
 				c.TrueDamage ((int)creature.talent1.parameter0 [creature.talent1.level - 1]);
 			}
 		}
 		if (creature.talent2.talent == TalentType.Detonate) {
-			List<Creature> enemys = creature.GetContactEnemys ();
+			List<Creature> targets = creature.GetContactEnemys ();
 			creature.DetonateAnimation ();
-			foreach (Creature c in enemys) {
+			foreach (Creature c in targets) {
 				c.TrueDamage ((int)creature.talent2.parameter0 [creature.talent2.level - 1]);
 			}
-			enemys = creature.GetContactAllys ();
-			foreach (Creature c in enemys) {
+			targets = creature.GetContactAllys ();
+			foreach (Creature c in targets) {
 				c.TrueDamage ((int)creature.talent2.parameter0 [creature.talent2.level - 1]);
 			}
 		}
 		if (creature.talent3.talent == TalentType.Detonate) {
-			List<Creature> enemys = creature.GetContactEnemys ();
+			List<Creature> targets = creature.GetContactEnemys ();
 			creature.DetonateAnimation ();
-			foreach (Creature c in enemys) {
+			foreach (Creature c in targets) {
 				c.TrueDamage ((int)creature.talent3.parameter0 [creature.talent3.level - 1]);
 			}
-			enemys = creature.GetContactAllys ();
-			foreach (Creature c in enemys) {
+			targets = creature.GetContactAllys ();
+			foreach (Creature c in targets) {
 				c.TrueDamage ((int)creature.talent3.parameter0 [creature.talent3.level - 1]);
 			}
 		}
@@ -1676,12 +1676,12 @@ public class TalentController : MonoBehaviour
 		if (creature.talent1.talent == TalentType.Pierce) {
 			int rnd = Random.Range(0, 100);
 			if (rnd < creature.talent1.parameter0 [creature.talent1.level - 1]) {
-				int no1 = (int)creature.talent1.parameter1 [creature.talent1.level - 1];
+				int hitCount = (int)creature.talent1.parameter1 [creature.talent1.level - 1];
 
 				// The list is fetched again for each slot, so a second Pierce slot can hit the
 				// same allies again.
 				List<Creature> allys = target.GetContactAllys ();
-				for (int i = 0; i < no1; i++) {
+				for (int i = 0; i < hitCount; i++) {
 					if (allys.Count > 0) {
 						rnd = Random.Range (0, allys.Count);
 						allys [rnd].Damage ((int)(dmg * 0.6f), false, 0);
@@ -1694,10 +1694,10 @@ public class TalentController : MonoBehaviour
 		if (creature.talent2.talent == TalentType.Pierce) {
 			int rnd = Random.Range(0, 100);
 			if (rnd < creature.talent2.parameter0 [creature.talent2.level - 1]) {
-				int no1 = (int)creature.talent2.parameter1 [creature.talent2.level - 1];
+				int hitCount = (int)creature.talent2.parameter1 [creature.talent2.level - 1];
 
 				List<Creature> allys = target.GetContactAllys ();
-				for (int i = 0; i < no1; i++) {
+				for (int i = 0; i < hitCount; i++) {
 					if (allys.Count > 0) {
 						rnd = Random.Range (0, allys.Count);
 						allys [rnd].Damage ((int)(dmg * 0.6f), false, 0);
@@ -1711,10 +1711,10 @@ public class TalentController : MonoBehaviour
 		if (creature.talent3.talent == TalentType.Pierce) {
 			int rnd = Random.Range(0, 100);
 			if (rnd < creature.talent3.parameter0 [creature.talent3.level - 1]) {
-				int no1 = (int)creature.talent3.parameter1 [creature.talent3.level - 1];
+				int hitCount = (int)creature.talent3.parameter1 [creature.talent3.level - 1];
 
 				List<Creature> allys = target.GetContactAllys ();
-				for (int i = 0; i < no1; i++) {
+				for (int i = 0; i < hitCount; i++) {
 					if (allys.Count > 0) {
 						rnd = Random.Range (0, allys.Count);
 						allys [rnd].Damage ((int)(dmg * 0.6f), false, 0);

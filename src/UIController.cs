@@ -27,29 +27,27 @@ public class UIController : MonoBehaviour {
 		{
 			for(int j=0;j<10;j++)
 			{
-				GameObject sprite_fore_copy;
 				// Each cell is named "column_row" (for example "3_2"), giving 20 columns by 10
 				// rows.
-				sprite_fore_copy = new GameObject(i.ToString()+"_"+j.ToString());
-				GameObject canvas = gameObject;
-				sprite_fore_copy.transform.parent = canvas.transform;
-				sprite_fore_copy.AddComponent<SpriteRenderer>();
-				sprite_fore_copy.transform.localScale=new Vector3(1,1,1);
-				SpriteRenderer spriterender= sprite_fore_copy.GetComponent<SpriteRenderer>();
+				GameObject cell = new GameObject(i.ToString()+"_"+j.ToString());
+				cell.transform.parent = gameObject.transform;
+				cell.AddComponent<SpriteRenderer>();
+				cell.transform.localScale=new Vector3(1,1,1);
+				SpriteRenderer spriterender= cell.GetComponent<SpriteRenderer>();
 				Sprite pic=Resources.Load("chars/w",typeof(Sprite)) as Sprite;
 				// Alpha 0 leaves the cell invisible, but its collider and ClickSprite still
 				// receive clicks.
 				spriterender.color=new Vector4(1,1,1,0);
 				spriterender.sprite=pic;
-				sprite_fore_copy.AddComponent<ClickSprite>();
-				BoxCollider2D box=sprite_fore_copy.AddComponent<BoxCollider2D>();
+				cell.AddComponent<ClickSprite>();
+				BoxCollider2D box=cell.AddComponent<BoxCollider2D>();
 				// The offset is half the size, so each 96x90 hit box extends right and down from
 				// the cell's origin instead of being centred on it.
 				box.offset= new Vector2(48,-45);
 				box.size= new Vector2(96,90);
 				// Cells step 96 right per column and 90 down per row, with row 0 sitting 60 below
 				// the canvas origin. For example, cell "3_2" lands at (288, -240).
-				sprite_fore_copy.transform.localPosition= new Vector3(i*96,j*-90-60,0);
+				cell.transform.localPosition= new Vector3(i*96,j*-90-60,0);
 			}
 		}
 		// This replaces whatever array was assigned in the inspector.
@@ -137,13 +135,13 @@ public class UIController : MonoBehaviour {
 		// This is an integer percentage, truncated before scaling. For example, 7 of 300 gives
 		// 700/300 = 2, so the scale is 0.02. levelMaxProcess must be nonzero or this division
 		// throws.
-		int a=GameData.GetInstance().levelProcess*100/GameData.GetInstance().levelMaxProcess;
+		int percent=GameData.GetInstance().levelProcess*100/GameData.GetInstance().levelMaxProcess;
 		
 		// A truncated 0 is raised to 1 so the bar always keeps a visible sliver.
-		if(a==0)
-			a=1;
+		if(percent==0)
+			percent=1;
 		SpriteRenderer sprite=GameObject.Find("Canvas/up/process/inner").GetComponent<SpriteRenderer>();
-		sprite.transform.localScale=new Vector3(a/100f,1,1);
+		sprite.transform.localScale=new Vector3(percent/100f,1,1);
 	}
 	
 	void UpdateChar () {

@@ -219,26 +219,26 @@ public class Utils
             }
         }
         // Keeps only the candidates in the rightmost column that has any.
-        List<Vector2Int> smallPos = new List<Vector2Int>();
+        List<Vector2Int> rightmostPos = new List<Vector2Int>();
         while (pos.Count > 0)
         {
-            if (smallPos.Count == 0) smallPos.Add(pos[0]);
+            if (rightmostPos.Count == 0) rightmostPos.Add(pos[0]);
             else
             {
-                if (smallPos[0].x < pos[0].x) 
+                if (rightmostPos[0].x < pos[0].x) 
                 {
-                    smallPos.Clear();
-                    smallPos.Add(pos[0]);
+                    rightmostPos.Clear();
+                    rightmostPos.Add(pos[0]);
                 }
-                else if (smallPos[0].x == pos[0].x)smallPos.Add(pos[0]);
+                else if (rightmostPos[0].x == pos[0].x)rightmostPos.Add(pos[0]);
             }
             pos.RemoveAt(0);
         }
-        if (smallPos.Count > 0)
+        if (rightmostPos.Count > 0)
         {
             // Candidates in one column were added in ascending y, so this picks the middle row.
             // With free rows 0 to 4 it returns row 2.
-            return smallPos[smallPos.Count / 2];
+            return rightmostPos[rightmostPos.Count / 2];
         }
         return new Vector2Int(-1, -1);
     }
@@ -446,8 +446,8 @@ public class Utils
             {
                 // Every ally moves by the same offset as the player, so allies cannot collide with
                 // one another. Only map bounds, monsters and obstacles are checked.
-                Vector2Int scrolPos = playerPosition - GameData.GetInstance().PlayerPosition();
-                Vector2Int pos = scrolPos + item.position + c.Pos();
+                Vector2Int step = playerPosition - GameData.GetInstance().PlayerPosition();
+                Vector2Int pos = step + item.position + c.Pos();
                 if (pos.y < 0 || pos.y >= GameData.GetInstance().mapHeight || pos.x < 0 || pos.x >= GameData.GetInstance().mapLength) return false;
                 foreach (var m in MonsterController.GetInstance().monsterList)
                 {
@@ -542,23 +542,23 @@ public class Utils
     }
 
     /// <summary>
-    /// Collects the cells of ally.GetAllys() that sit orthogonally next to cell ca, each only once.
+    /// Collects the cells of ally.GetAllys() that sit orthogonally next to the given cell, each only once.
     /// </summary>
-    public static List<Capacity> GetContactCapcities(Creature ally, Capacity ca)
+    public static List<Capacity> GetContactCapcities(Creature ally, Capacity cell)
     {
-        List<Capacity> contectCca = new List<Capacity>();
-        List<Creature> card = ally.GetAllys();
-        foreach (var c in card)
+        List<Capacity> contactCells = new List<Capacity>();
+        List<Creature> group = ally.GetAllys();
+        foreach (var c in group)
         {
-            foreach (var cca in c.capacity)
+            foreach (var other in c.capacity)
             {
-                if (Distance(ca.pos + ally.position, cca.pos + c.position) == 1 && !contectCca.Contains(cca))
+                if (Distance(cell.pos + ally.position, other.pos + c.position) == 1 && !contactCells.Contains(other))
                 {
-                    contectCca.Add(cca);
+                    contactCells.Add(other);
                 }
             }
         }
-        return contectCca;
+        return contactCells;
     }
 
 }
