@@ -211,7 +211,7 @@ public class UIController : MonoBehaviour {
 				GameObject.Find("Canvas/down/talent1/level").GetComponent<Text>().text = "-";
 			}
 
-						if (GameData.GetInstance().selectedAlly.talent3.talent != TalentType.None)
+			if (GameData.GetInstance().selectedAlly.talent3.talent != TalentType.None)
 			{
 				GameObject.Find("Canvas/down/talent2").GetComponent<SpriteRenderer>().sprite = GameData.GetInstance().selectedAlly.talent3.pic;
 				GameObject.Find("Canvas/down/talent2/level").GetComponent<Text>().text = GameData.GetInstance().selectedAlly.talent3.level.ToString();
